@@ -21,9 +21,9 @@ public class Slot_Achievement : MonoBehaviour
         Button_Reward.interactable = false;
     }
 
-    public void SetAchievement(REWARD_TYPE type, int rewardCount)
+    public void SetAchievement(REWARDTYPE type, int rewardCount)
     {
-        // The REWARD_TYPE value is used as the index into the icon array.
+        // The REWARDTYPE value is used as the index into the icon array.
         Image_RewardIcon.sprite = arrSprite_RewardIcon[(int)type];
         Image_RewardIcon.SetNativeSize();
         Text_RewardCount.text = rewardCount.ToString();
