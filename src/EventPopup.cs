@@ -12,9 +12,9 @@ public class EventPopup : MonoBehaviour
     private bool[] isAD;
     private EventData.RewardValue callbackData;
 
-    void Start()
+    void Awake()
     {
-        // Allocated in Start, so SetEventPopup called before Start would hit a null array.
+        // Allocated in Awake, which runs when the popup is first shown, before SetEventPopup.
         isAD = new bool[2];
     }
 

@@ -167,6 +167,7 @@ public class UIManager : MonoBehaviour {
     public TextMeshProUGUI text_ExitCancel;
 
     int getGoldCountWithEndConcert;
+    private readonly int battleCooldownMinutes = 10;
     public int gotchaPrice = 150;
 
     void Awake() {
@@ -202,6 +203,7 @@ public class UIManager : MonoBehaviour {
         SetTextMoney();
         SetTextFollwer();
         SetTextGold(GameManager.instance.gold);
+        SetTextRapSkill(GameManager.instance.rapSkill);
 
         StartAutoBooster(-1);
         GameManager.instance.eventAddFollower += SetTextFollwer;
@@ -705,6 +707,25 @@ public class UIManager : MonoBehaviour {
             time = (float)completeTime.Subtract(DateTime.Now).TotalSeconds;
             image_BattleIcon.fillAmount = 1 - time / totalTime;
             yield return null;
+        }
+    }
+
+    public void Click_BattleButton() {
+        // During the entry cooldown the button offers the ad reset (4 = battle entry cooldown).
+        if (IsBattleCooldown()) {
+            panel_CooldownReset.SetActive(true);
+            panel_CooldownReset.GetComponent<CooldownReset>().Set(4);
+            return;
+        }
+
+        if (GameManager.instance.SetBattle()) {
+            // SetNormal shows these again when the battle ends.
+            objBattleButton.SetActive(false);
+            objInstagramButton.SetActive(false);
+            panel_Skill.SetActive(false);
+            ObscuredPrefs.SetString("BattlePressedTime", DateTime.Now.ToString());
+            ObscuredPrefs.SetString("BattleCooltime", DateTime.Now.AddMinutes(battleCooldownMinutes).ToString());
+            StartCoroutine(BattleCooldownCoroutine());
         }
     }
 
