@@ -56,11 +56,15 @@ public class EventPopup : MonoBehaviour
             temp += list[i].percent;
             if (percent < temp)
             {
-                // isAD is indexed by reward entry, not by the clicked button.
-                if (choiceCount == 2 && isAD[i])
+                // An ad-backed choice pays after the video, a plain one at once.
+                if (choiceCount == 2 && isAD[num])
                 {
                     callbackData = list[i];
                     ADManager.Instance.ShowRewardedVideo(Callback_RewardAD);
+                }
+                else
+                {
+                    UIManager.instance.ShowEventReward(list[i], 0, null);
                 }
                 return;
             }
@@ -69,5 +73,6 @@ public class EventPopup : MonoBehaviour
 
     public void Callback_RewardAD()
     {
+        UIManager.instance.ShowEventReward(callbackData, 0, null);
     }
 }

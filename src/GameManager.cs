@@ -440,7 +440,7 @@ public class GameManager : MonoBehaviour
                     break;
                 }
             }
-            return percent;
+            return percent * 0.01f;
         }        
     }
 
@@ -729,13 +729,13 @@ public class GameManager : MonoBehaviour
     public void SpawnEnemy(JsonData json, bool isContinue = false)
     {
         int totalCount = ObscuredPrefs.GetInt("BattleLevel", 0);
-        // The battle table is read from the first JSON entry. BossByWave must hold at least ten
-        // values.
+        // The battle table is read from the first JSON entry. BossByWave holds one value per possible
+        // crew count (0 to 10), eleven in all.
         int battleCountInWave = int.Parse(json[0]["EnemyInWave"].ToString());
         int wave = totalCount / battleCountInWave;
         currentWave = wave;
-        int[] arrBossWave = new int[10];
-        for (int i = 0; i < 10; i++)
+        int[] arrBossWave = new int[11];
+        for (int i = 0; i < 11; i++)
         {
             arrBossWave[i] = int.Parse(json[0]["BossByWave"][i].ToString());
         }
@@ -758,8 +758,7 @@ public class GameManager : MonoBehaviour
         }
 
         // crewCount is the number of hired crew counted from slot 0 until the first gap, from 0 to
-        // 10. That makes 11 possible values while arrBossWave holds only ten, so crewCount must
-        // stay below 10.
+        // 10, and arrBossWave has an entry for each.
         int bossWave = arrBossWave[crewCount];
         maxGage = baseValue + arg * wave;
         // A boss appears on every (battleCountInWave × bossWave)-th battle, but only for the first
@@ -859,8 +858,8 @@ public class GameManager : MonoBehaviour
         playerController.transform.position = new Vector3(0f, .598f, 0f);
         playerController.transform.localScale = new Vector3(1.3f, 1.3f, 1f);
         playerController.objPowerUp.SetActive(false);
-        backgroundController.SetBackground((BACKGROUND)ObscuredPrefs.GetInt("StageLevel", 0));
-        SoundManager.instance.ChangeBGM(string.Format("sound_bgm_stage{0}", ObscuredPrefs.GetInt("StageLevel", 0) + 1));
+        backgroundController.SetBackground((BACKGROUND)ObscuredPrefs.GetInt("CurrentStage", 0));
+        SoundManager.instance.ChangeBGM(string.Format("sound_bgm_stage{0}", ObscuredPrefs.GetInt("CurrentStage", 0) + 1));
 
         if (dropMoneyIEnumerator != null)
         {
@@ -1113,8 +1112,7 @@ public class GameManager : MonoBehaviour
         int factorRap = Mathf.RoundToInt(intPowerUnit * Mathf.RoundToInt(playerController.isAddFollower ? 1f + crewSkill_Skill_1_2_Power : 0));
         int factorCritical = Random.value < crewSkill_CriticalFollowerPercent ? crewSkill_CriticalFollowerFactor : 0;
         // With no multiple crew hired, the percent is 0 and the factor stays 1, so followers are
-        // left unchanged. The percent is compared to Random.value without the 0.01 scaling the
-        // other percent getters apply.
+        // left unchanged.
         int factorMultiple = Random.value < crewSkill_CriticalFollowerMultiplePercent ? crewSkill_CriticalFollowerMultipleFactor : 1;
         int finalFollower = (intPowerUnit + factorRap + factorCritical) * factorMultiple;
         // Assigning through the follower setter persists the value, updates the lifetime total and
@@ -1122,7 +1120,9 @@ public class GameManager : MonoBehaviour
         follower += finalFollower;
 
         // 머니
-        int money = Mathf.RoundToInt(UIManager.instance.arrSlot[0][swipeLevel + 2].finalValue * intPowerUnit);
+        // A running money booster doubles the grade's money: the gold booster S grade, the normal
+        // booster the others.
+        int money = Mathf.RoundToInt(UIManager.instance.arrSlot[0][swipeLevel + 2].finalValue * intPowerUnit) * (swipeLevel == 3 ? playerController.goldMoneyBoosterFactor : playerController.normalMoneyBoosterFactor);
         int factorRap2 = Mathf.RoundToInt(money * (playerController.isMultipleMoney ? 1f + crewSkill_Skill_1_2_Power : 0));
         int factorRush = Mathf.RoundToInt(money * (Random.value < stageValue_FollowerRushPercent ? 2f : 0));
         // Critical money is a share of the whole current balance, not of this swipe. The factor is

@@ -40,7 +40,14 @@ public class JsonManager : MonoBehaviour
         for (int i=0; i < tableJsonData.Count;i++)
         {
             Dictionary<string, string> dicData = new Dictionary<string, string>();
+            for (int j = 0; j < arrColum.Length; j++)
+            {
+                dicData.Add(arrColum[j], tableJsonData[i][arrColum[j]].ToString());
+            }
             listData.Add(dicData);
         }
+
+        // 테이블 이름으로 저장
+        dic_Data[resourceName] = listData;
     }
 }

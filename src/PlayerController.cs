@@ -365,6 +365,20 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void Attack(bool isShowTouchEffect = true)
     {
+        // 배틀중에는 플레이어 게이지만 채운다. 떨어지는 돈을 자르면 1초간 2배.
+        if (GameManager.instance.gameType == GAME_TYPE.BATTLE)
+        {
+            if (isBattleStarted && target != null)
+            {
+                ShowEffect(0, false, isShowTouchEffect);
+                if (GameManager.instance.backgroundController.battleGage_Player.SetGage(GameManager.instance.rapSkill * battlePowerFactor))
+                {
+                    target.Death();
+                }
+            }
+            return;
+        }
+
         // 스와이프 레벨
         #region ### SWIPE LEVEL SET
         if (isAllS)

@@ -300,10 +300,7 @@ public class Slot_Roulette : Slot
             //돈 1백만 ~ 10억
             case 8:
 
-                // Cases 8 and 10 credit the reward here; other cases leave any crediting to
-                // ShowEventReward.
                 int result_Int = (int)Mathf.Lerp(1000000, 1000000000, randomValue);
-                GameManager.instance.money += result_Int;
 
                 value.type = REWARDTYPE.MONEY;
                 value.count = result_Int;
@@ -322,7 +319,6 @@ public class Slot_Roulette : Slot
             case 10:
 
                 result_Int = (int)Mathf.Lerp(200, 2000, randomValue);
-                GameManager.instance.gold += result_Int;
 
                 value.type = REWARDTYPE.GOLDBAR;
                 value.count = result_Int;

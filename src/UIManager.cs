@@ -205,6 +205,8 @@ public class UIManager : MonoBehaviour {
         SetTextGold(GameManager.instance.gold);
         SetTextRapSkill(GameManager.instance.rapSkill);
 
+        StartMoneyBooster(0);
+        StartMoneyBooster(1);
         StartAutoBooster(-1);
         GameManager.instance.eventAddFollower += SetTextFollwer;
 
@@ -694,7 +696,7 @@ public class UIManager : MonoBehaviour {
 
     public void ShowCooldownReset(int skillNum) {
         panel_ADPopup.SetActive(true);
-        panel_ADPopup.GetComponent<ADPopup>().Set(jsonDataLanguage[0]["AD_TITLE"].ToString(), jsonDataLanguage[0]["AD_MESSAGE_SKILL"].ToString(), AD_REWARD_TYPE.SKILL, 0);
+        panel_ADPopup.GetComponent<ADPopup>().Set(jsonDataLanguage[0]["AD_TITLE"].ToString(), jsonDataLanguage[0]["AD_MESSAGE_SKILL"].ToString(), AD_REWARD_TYPE.SKILL, skillNum);
     }
 
     IEnumerator BattleCooldownCoroutine() {
@@ -963,6 +965,8 @@ public class UIManager : MonoBehaviour {
         // Rewards use the amount computed on the last follower update. Followers and money are
         // then reset to the stage and crew starting values.
         GameManager.instance.gold += getGoldCountWithEndConcert;
+        // 골드 2배는 이번 공연에만
+        ObscuredPrefs.SetBool("Goldx2", false);
         GameManager.instance.follower = GameManager.instance.stageValue_EndConcertStartFollower1 
             + GameManager.instance.stageValue_EndConcertStartFollower2 + GameManager.instance.crewSkill_StartFollower;
         GameManager.instance.money = GameManager.instance.stageValue_EndConcertStartMoney1 

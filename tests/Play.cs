@@ -52,6 +52,14 @@ public static class Play
         return new Vector2((world.x - c.x) / unit + Screen.width / 2f, (world.y - c.y) / unit + Screen.height / 2f);
     }
 
+    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+    public static void Until(Func<bool> condition, float seconds = 30)
+    {
+        double end = Time.time + seconds;
+        while (!condition() && Time.time < end) Host.Frame();
+        Assert.True(condition(), "condition not reached in " + seconds + " s");
+    }
+
     public static void NoErrors()
     {
         Assert.True(Host.errors.Count == 0, string.Join("\n", Host.errors.Select(e => e.ToString())));
