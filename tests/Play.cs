@@ -12,20 +12,31 @@ public static class Play
     public static readonly Vector2 Center = new Vector2(540, 960);
 
     /// <summary>A fresh scene with the given prefs (none: a new save), a seeded Random and its first frame.</summary>
-    public static Scene Start(int seed = 1, Action prefs = null)
+    public static Scene Start(int seed = 1, Action prefs = null, Action<Scene> serialized = null)
     {
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(seed);
         prefs?.Invoke();
         var scene = Scene.Load();
+        serialized?.Invoke(scene);
         Host.Frame();
         return scene;
     }
 
     /// <summary>A returning player: the opening was seen.</summary>
-    public static Scene Returning(int seed = 1, Action prefs = null)
+    public static Scene Returning(int seed = 1, Action prefs = null, Action<Scene> serialized = null)
     {
-        return Start(seed, () => { ObscuredPrefs.SetBool("Opening", true); prefs?.Invoke(); });
+        return Start(seed, () => { ObscuredPrefs.SetBool("Opening", true); prefs?.Invoke(); }, serialized);
+    }
+
+    public static void Prefs(params (string key, object value)[] values)
+    {
+        foreach (var (key, value) in values)
+        {
+            if (value is int i) ObscuredPrefs.SetInt(key, i);
+            else if (value is bool b) ObscuredPrefs.SetBool(key, b);
+            else ObscuredPrefs.SetString(key, value.ToString());
+        }
     }
 
     /// <summary>Press, drag for the given frames, release.</summary>

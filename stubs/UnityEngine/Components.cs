@@ -44,7 +44,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = string.Empty;
         double playedAt;
-        public string lastTrigger;
+        public string lastTrigger { get; private set; }
         public RuntimeAnimatorController runtimeAnimatorController;
 
         public void SetTrigger(string name) { lastTrigger = name; }
