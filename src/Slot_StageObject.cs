@@ -233,7 +233,10 @@ public class Slot_StageObject : Slot
         int count = ObscuredPrefs.GetInt(string.Format("StageObject{0}Count", slotNum), 0);
         ObscuredPrefs.SetInt(string.Format("StageObject{0}Count", slotNum), count + 1);
 
-        // Raising the roulette limit refills every roulette slot to the new total.
+        UIManager.instance.Show(3);
+
+        // Raising the roulette limit refills every roulette slot to the new total, which Show(3)
+        // has just applied.
         if (slotNum == 17)
         {
             for(int i = 0; i < UIManager.instance.arrSlot[1].Length; i++)
@@ -242,7 +245,6 @@ public class Slot_StageObject : Slot
             }
         }
 
-        UIManager.instance.Show(3);
         UIManager.instance.Click_MenuButton(3);
         GameManager.instance.SetStageObject(true);
         PoolManager.instance.ActivateObject("ButtonEffect", button_Upgrade.transform.position + new Vector3(0f, 0.3f, -0.1f));
