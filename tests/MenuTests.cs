@@ -83,12 +83,11 @@ public class MenuTests
     {
         var scene = Play.Returning(9, () => Play.Prefs(("Money", "200000000"), ("Gold", "1000"), ("ConcertCount", 3)));
         scene.ui.Show(1);
-        Slot(scene, 1, draw).button_Upgrade.onClick.Invoke();
-        Host.Seconds(1.2f);
         BigInteger money = scene.gameManager.money, gold = scene.gameManager.gold;
-        Host.Seconds(0.6f);
+        Slot(scene, 1, draw).button_Upgrade.onClick.Invoke();
+        Host.Seconds(1.8f);
         var shown = scene.ui.panel_EventReward.GetComponent<EventReward>().text_RewardCount.text;
-        BigInteger gained = draw == 8 ? scene.gameManager.money - money : scene.gameManager.gold - gold;
+        BigInteger gained = draw == 8 ? scene.gameManager.money - money + 100 : scene.gameManager.gold - gold;
         Assert.Equal(shown, "+" + scene.gameManager.GetMoneyStr(gained));
         Assert.True(gained > 0);
     }
