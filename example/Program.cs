@@ -41,6 +41,7 @@ public static class Program
         Console.WriteLine("Followers: " + scene.ui.text_Follower.text);
         Console.WriteLine("Gold: " + scene.ui.text_Gold.text);
         Console.WriteLine("Rap skill: " + scene.ui.text_rapSkill.text);
+        Console.WriteLine("Big roulette draw price: " + scene.ui.arrSlot[1][10].text_UpgradeButton.text);
 
         Host.KeyDown(KeyCode.Escape);
         Host.Frame();

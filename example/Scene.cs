@@ -449,6 +449,8 @@ public class Scene
             ClickTo(slot.button_Buy, slot.Click_BuyButton);
             goldShop[i] = slot;
         }
+        // The cash shop's buttons stay active beside the viewports: CashShop.Set refreshes their
+        // labels on every gold change, also while the shop's viewport is hidden.
         var shop = Obj("CashShop", u.parent);
         cashShop = Add<CashShop>(shop);
         cashShop.arrInt_GoldToMoneyPrice = new[] { 50, 250, 750 };

@@ -33,6 +33,8 @@ public class BattleTests
         Assert.False(scene.ui.objBattleButton.activeSelf || scene.ui.objInstagramButton.activeSelf || scene.ui.panel_Skill.activeSelf);
         Assert.True(DateTime.Parse(ObscuredPrefs.GetString("BattleCooltime", "")) > DateTime.Now.AddMinutes(9));
         Assert.Equal("sound_bgm_rapbattle", SoundManager.instance.bgm.clip.name);
+        Host.Frame();
+        Assert.InRange(scene.ui.image_BattleIcon.fillAmount, 0f, 0.01f);
 
         BeatEnemy(scene);
         Assert.Equal(1, ObscuredPrefs.GetInt("BattleLevel", 0));
