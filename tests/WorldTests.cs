@@ -323,6 +323,7 @@ public class WorldTests
             scene.menuButtons[4].onClick.Invoke();
             Assert.Equal("릴 비트", scene.goldShop[0].text_Title.text);
             Assert.Equal(FontStyles.Normal, scene.goldShop[0].text_Title.fontStyle);
+            Play.NoErrors();
         }
         finally { CultureInfo.CurrentUICulture = culture; }
         Assert.Equal("UPGRADE", Play.Returning().menuButtons[0].GetComponentInChildren<TextMeshProUGUI>().text);
