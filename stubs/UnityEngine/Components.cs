@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public int cullingMask = -1;
         public float depth;
 
@@ -50,8 +49,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { lastTrigger = name; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public void Play(string stateName) { state = stateName; playedAt = Time.now; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -109,7 +106,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component

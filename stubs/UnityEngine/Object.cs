@@ -67,7 +67,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { }
     }
 
@@ -233,7 +232,7 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -244,7 +243,6 @@ namespace UnityEngine
         public Transform parent { get { return parentValue; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
         {
