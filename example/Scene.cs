@@ -264,7 +264,7 @@ public class Scene
 
     static Transform Prefabs()
     {
-        if (prefabs == null || prefabs.gameObject == null) prefabs = Obj("Prefabs", null, false).transform;
+        if (prefabs == null) prefabs = Obj("Prefabs", null, false).transform;
         return prefabs;
     }
 
