@@ -27,7 +27,7 @@ public class Scene
     public FlyMoney flyMoney;
     public CashShop cashShop;
     public Slot_GoldShop[] goldShop;
-    public Button battleButton, optionButton, hipstagramButton, restoreButton, endConcertOk, exitOk, adOk, cooldownResetAd, unlockBuy;
+    public Button battleButton, optionButton, hipstagramButton, achievementButton, mapButton, mapCloseButton, restoreButton, endConcertOk, exitOk, adOk, cooldownResetAd, unlockBuy;
     public Button[] menuButtons, eventChoices, linkButtons;
     public Button_Option[] options;
     public DropTheBeat dropTheBeat;
@@ -72,6 +72,7 @@ public class Scene
         var pool = Add<PoolManager>(Obj("PoolManager"));
         Add<EventManager>(Obj("EventManager"), e => { e.minEventTime = 60; e.maxEventTime = 120; });
         Add<RestoreManager>(Obj("RestoreManager"));
+        Add<JsonManager>(Obj("JsonManager"));
 
         BuildSound(sound);
         BuildWorld();
@@ -238,6 +239,7 @@ public class Scene
         opening.tutorial2.SetActive(false);
         gm.objEnding = Obj("Ending", null, false);
         Add<Animator>(gm.objEnding);
+        Add<PlaySound>(gm.objEnding);
 
         BuildMap();
 
@@ -370,6 +372,22 @@ public class Scene
         u.objAchievementButton = Obj("AchievementButton", ui1.transform);
         u.objNewHipstagram = Obj("New", u.objInstagramButton.transform, false);
 
+        // The map button: two buttons in one place, the open one shows the map and hides the stage's
+        // player and skills (SetMenuSlots turns them back on), the close one hides the map again.
+        var mapOpen = Obj("MapButton", ui1.transform);
+        var mapClose = Obj("MapCloseButton", ui1.transform, false);
+        void MapShown(bool shown)
+        {
+            map.SetActive(shown);
+            mainCamera.cullingMask = shown ? 0 : -1;
+            player.gameObject.SetActive(!shown);
+            u.panel_Skill.SetActive(!shown);
+            mapOpen.SetActive(!shown);
+            mapClose.SetActive(shown);
+        }
+        mapButton = ClickTo(Add<Button>(mapOpen), () => MapShown(true));
+        mapCloseButton = ClickTo(Add<Button>(mapClose), () => MapShown(false));
+
         // Bottom menu buttons, skill buttons and gauge (hidden during the opening)
         u.panel_Skill = Obj("SkillPanel", ui2.transform);
         u.arrButtonSkill = new Button_Skill[4];
@@ -449,9 +467,7 @@ public class Scene
             ClickTo(slot.button_Buy, slot.Click_BuyButton);
             goldShop[i] = slot;
         }
-        // The cash shop's buttons stay active beside the viewports: CashShop.Set refreshes their
-        // labels on every gold change, also while the shop's viewport is hidden.
-        var shop = Obj("CashShop", u.parent);
+        var shop = Obj("CashShop", u.objMenuViewport[4].transform);
         cashShop = Add<CashShop>(shop);
         cashShop.arrInt_GoldToMoneyPrice = new[] { 50, 250, 750 };
         Fill(cashShop, ("arrButton_SuperRookie", 2), ("arrButton_GoldToMoney", 3), ("arrButton_BuyGold", 5));
@@ -519,6 +535,7 @@ public class Scene
         var achievementPanel = Obj("panel_PopupAchievement", root);
         achievement = Fill(Child<Slot_Achievement>(achievementPanel.transform, "Achievement"), ("arrSprite_RewardIcon", 4));
         Popup("panel_PopupAchievement", achievementPanel);
+        achievementButton = ClickTo(Add<Button>(u.objAchievementButton), () => achievementPanel.SetActive(true));
 
         var feed = Obj("panel_PopupHipstagram", root);
         hipstagram.rtContent = (RectTransform)Obj("Content", feed.transform).transform;
@@ -530,6 +547,7 @@ public class Scene
         Add<TextMeshProUGUI>(slotPost.prefComment);
         slotPost.trComment = (RectTransform)Obj("Comments", post.transform, true, true).transform;
         Fill(slotPost, ("arrSprite_Like", 2));
+        Add<Button>(slotPost.image_Button_Like.gameObject).onClick.AddListener(slotPost.Click_Button_Like);
         hipstagram.prefSlotHipstagram = post;
         hipstagram.prefSlotHipstagramComment = slotPost.prefComment;
         Fill(hipstagram, ("arrAddCrew", 19), ("arrHouseUpgrade", 5), ("arrStageUpgrade", 4));
@@ -598,7 +616,7 @@ public class Scene
     static T Slot<T>(Transform viewport, int i) where T : Slot
     {
         var slot = Add<T>(Obj("Slot" + i, viewport));
-        slot.objLocked = Obj("Locked", slot.transform);
+        slot.objLocked = Obj("Locked", slot.transform, false);
         Child<TextMeshProUGUI>(slot.objLocked.transform, "LockText");
         slot.text_Level = Child<TextMeshProUGUI>(Obj("LevelGroup", slot.transform).transform, "Level");
         slot.button_Upgrade = Child<Button>(slot.transform, "UpgradeButton");

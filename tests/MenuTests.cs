@@ -16,6 +16,7 @@ public class MenuTests
         var scene = Play.Returning(1, () => Play.Prefs(("Money", "100")));
         scene.menuButtons[0].onClick.Invoke();
         var slot = Slot(scene, 0, 0);
+        Assert.False(slot.objLocked.activeSelf);
         Assert.Equal("10", slot.text_UpgradeButton.text);
         slot.button_Upgrade.onClick.Invoke();
         Assert.Equal(new BigInteger(90), scene.gameManager.money);
@@ -247,6 +248,11 @@ public class MenuTests
         Assert.Equal(new BigInteger(5), scene.gameManager.gold);
         Assert.False(ObscuredPrefs.GetBool("StarterPack", false) || ObscuredPrefs.GetBool("NoAds", false));
         Assert.True(scene.cashShop.button_StarterPack.interactable);
+
+        scene = Play.Returning(1, () => Play.Prefs(("StarterPack", true), ("NoAds", true)));
+        Play.NoErrors();
+        scene.menuButtons[4].onClick.Invoke();
+        Assert.Equal("Owned", scene.cashShop.button_StarterPack.GetComponentInChildren<TextMeshProUGUI>().text);
     }
 
     [Fact]
@@ -266,6 +272,8 @@ public class MenuTests
         try
         {
             var scene = Play.Returning();
+            scene.menuButtons[4].onClick.Invoke();
+            Host.Frame();
             store.answerPaid = true;
             scene.cashShop.button_StarterPack.onClick.Invoke();
             scene.cashShop.button_VIP.onClick.Invoke();

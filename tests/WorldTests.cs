@@ -50,8 +50,10 @@ public class WorldTests
     public void Job14_MapTapSwitchesStageAndUnlocksTheNext()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("StageLevel", 1), ("Follower", "20000"), ("Money", "20000")));
-        scene.map.SetActive(true);
+        scene.mapButton.onClick.Invoke();
+        Assert.False(scene.player.gameObject.activeSelf || scene.ui.panel_Skill.activeSelf);
         TapOnMap(scene, scene.stages[1]);
+        Assert.True(scene.player.gameObject.activeSelf && scene.ui.panel_Skill.activeSelf);
         Assert.Same(scene.background.arrBG[1], scene.background.sr.sprite);
         Assert.Equal("sound_bgm_stage2", SoundManager.instance.bgm.clip.name);
         Assert.Equal(1, ObscuredPrefs.GetInt("CurrentStage", 0));
@@ -68,6 +70,9 @@ public class WorldTests
         Assert.True(scene.stages[2].isUnlocked);
         Host.Seconds(0.4f);
         Assert.False(scene.ui.panel_PopupUnlock.activeSelf);
+        scene.mapCloseButton.onClick.Invoke();
+        Assert.False(scene.map.activeSelf);
+        Assert.True(scene.mapButton.gameObject.activeSelf);
         Play.NoErrors();
     }
 
@@ -75,7 +80,7 @@ public class WorldTests
     public void StageUnlockNeedsTheFollowers()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Follower", "999"), ("Money", "20000")));
-        scene.map.SetActive(true);
+        scene.mapButton.onClick.Invoke();
         TapOnMap(scene, scene.stages[1]);
         Assert.False(scene.ui.panel_PopupUnlock.GetComponent<UnlockPopup>().button_Buy.interactable);
     }
@@ -84,7 +89,7 @@ public class WorldTests
     public void Job15_HousesToggleOnTapsAndTheMapCameraPansZoomsAndMoves()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("HouseLevel", 1), ("House0_Slot0UpgradeLevel", 2)));
-        scene.map.SetActive(true);
+        scene.mapButton.onClick.Invoke();
         var houses = scene.houses;
         Host.Tap(new Vector2(200, 200));
         Assert.Equal(new[] { false, false, true }, houses.Take(3).Select(h => h.outside.activeSelf));
@@ -222,8 +227,9 @@ public class WorldTests
         Assert.True(scene.ui.objNewHipstagram.activeSelf);
         scene.hipstagramButton.onClick.Invoke();
         Assert.False(scene.ui.objNewHipstagram.activeSelf);
-        post.Click_Button_Like();
+        post.image_Button_Like.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Same(post.arrSprite_Like[1], post.image_Button_Like.sprite);
+        Assert.False(content.GetChild(0).GetComponent<Slot_Hipstagram>().isLiked);
     }
 
     static BigInteger Wealth(Scene s) => s.gameManager.money + s.gameManager.follower + s.gameManager.gold + s.gameManager.gotcha;
@@ -346,6 +352,9 @@ public class WorldTests
         Assert.Equal("sound_bgm_stage3", sound.bgm.clip.name);
         Assert.False(sound.bgm.isPlaying);
 
+        GameManager.instance.objEnding.GetComponent<PlaySound>().Play("sound_effect_ending_male_scream");
+        Assert.Equal(0.5f, Effects().Single(a => a.clip.name == "sound_effect_ending_male_scream").pitch);
+
         Play.Returning(1, () => Play.Prefs(("SFX", false)));
         SoundManager.instance.Play("sound_effect_click_1");
         Play.Swipe(30);
@@ -356,8 +365,7 @@ public class WorldTests
     public void Job29_TableLoaderKeepsEachRowsColumns()
     {
         Play.Returning();
-        var loader = new GameObject("JsonManager").AddComponent<JsonManager>();
-        loader.Load("Upgrade", new[] { "Num", "BasePrice" });
+        JsonManager.instance.Load("Upgrade", new[] { "Num", "BasePrice" });
         var rows = JsonManager.instance.dic_Data["Upgrade"];
         Assert.Equal(11, rows.Count);
         Assert.Equal(("2", "10"), (rows[2]["Num"], rows[2]["BasePrice"]));
@@ -395,6 +403,8 @@ public class WorldTests
         scene.gameManager.playerController.target = PoolManager.instance.ActivateObject("Enemy", Vector3.zero).GetComponent<Enemy>();
         scene.dropTheBeat.BattleStart();
         Assert.True(scene.player.isBattleStarted);
+        scene.achievementButton.onClick.Invoke();
+        Assert.True(scene.ui.panel_PopupAchievement.activeSelf);
         scene.achievement.SetAchievement(REWARDTYPE.GOLDBAR, 5);
         Assert.Same(scene.achievement.arrSprite_RewardIcon[1], scene.achievement.Image_RewardIcon.sprite);
     }

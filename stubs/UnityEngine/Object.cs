@@ -372,6 +372,7 @@ namespace UnityEngine
         {
             if (value == null) return null;
             if (value is Object) return map.TryGetValue(value, out var mapped) ? mapped : value;
+            if (value is Events.UnityEvent e) return e.CopyFor(target => target != null && map.TryGetValue(target, out var copy) ? copy : target);
             Type t = value.GetType();
             if (t.IsArray)
             {

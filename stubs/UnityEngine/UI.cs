@@ -13,6 +13,15 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+
+        /// <summary>Instantiate's copy: a listener on a copied object is pointed at its copy.</summary>
+        internal UnityEvent CopyFor(Func<object, object> copyOf)
+        {
+            var copy = (UnityEvent)Activator.CreateInstance(GetType());
+            foreach (var l in listeners)
+                copy.listeners.Add(copyOf(l.Target) is object target && target != l.Target ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, l.Method) : l);
+            return copy;
+        }
     }
 
     public class UnityEvent<T0>
