@@ -38,6 +38,7 @@ public class Button_Skill : MonoBehaviour
             SetCooltime(cooltime);
         }
         SetLock();
+        SetBoosterCount();
     }
 
     public void SetLock()
@@ -70,6 +71,7 @@ public class Button_Skill : MonoBehaviour
         // going below zero.
         cpunt = Mathf.Clamp(cpunt, 0, 9); // 최대 수량은 9개로
         ObscuredPrefs.SetInt($"Skill{skillNum}Booster", cpunt);
+        SetBoosterCount();
     }
 
     public void SetBoosterCount()

@@ -20,6 +20,12 @@ public class Slot_GoldShop : MonoBehaviour
 
     public Button button_Buy;
 
+    private void Start()
+    {
+        // Refreshes when gold changes, so a slot the gold can no longer pay is refused.
+        GameManager.instance.eventAddGold += SetSlot;
+    }
+
     private void OnEnable()
     {
         SetSlot();
@@ -31,12 +37,7 @@ public class Slot_GoldShop : MonoBehaviour
         text_BuyButton.text = price.ToString();
 
         // 골드 부족시
-        if (GameManager.instance.gold < price)
-        {
-            // The button is never set back to true here, except in booster slots. Other slots stay
-            // disabled until they are re-enabled elsewhere.
-            button_Buy.interactable = false;
-        }
+        button_Buy.interactable = GameManager.instance.gold >= price;
 
         // 스킬 부스터 슬롯이면 부스터 최대치 확인
         if (slotNum < 4)
@@ -49,8 +50,8 @@ public class Slot_GoldShop : MonoBehaviour
         // 이름, 서브타이틀
         if (UIManager.instance.jsonDataLanguage != null)
         {
-            text_Title.text = UIManager.instance.jsonDataLanguage[0][string.Format("MENU2_SLOT{0}_TITLE", slotNum)].ToString();
-            text_Subtitle.text = UIManager.instance.jsonDataLanguage[0][string.Format("MENU2_SLOT{0}_SUBTITLE", slotNum)].ToString();
+            text_Title.text = UIManager.instance.jsonDataLanguage[0][string.Format("MENU4_SLOT{0}_TITLE", slotNum)].ToString();
+            text_Subtitle.text = UIManager.instance.jsonDataLanguage[0][string.Format("MENU4_SLOT{0}_SUBTITLE", slotNum)].ToString();
 
             if (UIManager.instance.isKorean)
             {

@@ -198,10 +198,11 @@ public class MenuTests
         var scene = Play.Returning(1, () => Play.Prefs(("Gold", "500")));
         scene.menuButtons[4].onClick.Invoke();
         var shop = scene.goldShop;
-        Assert.Equal("30", shop[0].text_BuyButton.text);
+        Assert.Equal(("30", "Money Booster"), (shop[0].text_BuyButton.text, shop[4].text_Title.text));
         shop[0].button_Buy.onClick.Invoke();
-        Assert.Equal(new BigInteger(470), scene.gameManager.gold);
-        Assert.Equal(1, ObscuredPrefs.GetInt("Skill0Booster", 0));
+        shop[0].button_Buy.onClick.Invoke();
+        Assert.Equal(new BigInteger(440), scene.gameManager.gold);
+        Assert.Equal("2", scene.ui.arrButtonSkill[0].text_Booster.text);
         shop[4].button_Buy.onClick.Invoke();
         Assert.True(scene.ui.arrObjMoneyBooster[0].activeSelf);
         Assert.Equal(2, scene.player.normalMoneyBoosterFactor);
@@ -209,7 +210,21 @@ public class MenuTests
         Assert.True(scene.player.isAuto);
         scene.cashShop.arrButton_GoldToMoney[0].onClick.Invoke();
         Assert.Equal(new BigInteger(15000000), scene.gameManager.money);
-        Assert.Equal(new BigInteger(500 - 30 - 50 - 40 - 50), scene.gameManager.gold);
+        Assert.Equal(new BigInteger(500 - 60 - 50 - 40 - 50), scene.gameManager.gold);
+    }
+
+    [Fact]
+    public void GoldShopSlotsFollowEveryGoldChange()
+    {
+        var scene = Play.Returning(1, () => Play.Prefs(("Gold", "150")));
+        scene.menuButtons[4].onClick.Invoke();
+        Host.Frame();
+        Assert.True(scene.goldShop[5].button_Buy.interactable);
+        scene.cashShop.arrButton_GoldToMoney[0].onClick.Invoke();
+        Assert.False(scene.goldShop[5].button_Buy.interactable);
+        Assert.True(scene.goldShop[4].button_Buy.interactable);
+        scene.gameManager.gold += 20;
+        Assert.True(scene.goldShop[5].button_Buy.interactable);
     }
 
     [Fact]

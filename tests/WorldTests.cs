@@ -327,7 +327,7 @@ public class WorldTests
             Assert.Equal("12.3만", scene.ui.text_Money.text);
             Assert.Equal("업그레이드", scene.menuButtons[0].GetComponentInChildren<TextMeshProUGUI>().text);
             scene.menuButtons[4].onClick.Invoke();
-            Assert.Equal("릴 비트", scene.goldShop[0].text_Title.text);
+            Assert.Equal("스킬 1 부스터", scene.goldShop[0].text_Title.text);
             Assert.Equal(FontStyles.Normal, scene.goldShop[0].text_Title.fontStyle);
             Play.NoErrors();
         }
