@@ -138,9 +138,8 @@ public class Button_Skill : MonoBehaviour
         // flags after the reset.
         StopAllCoroutines();
 
-        SetLock();
-
         ObscuredPrefs.SetString("Skill" + skillNum + "CompleteTime", DateTime.MinValue.ToString());
+        SetLock();
         image_FillAmount.fillAmount = 0;
         text.gameObject.SetActive(false);
         objAD.SetActive(false);
@@ -149,22 +148,7 @@ public class Button_Skill : MonoBehaviour
 
         // Undoes each skill's effect on the player, since the stopped effect coroutine will not
         // reach its own cleanup.
-        switch (skillNum)
-        {
-            case 0:
-                GameManager.instance.playerController.isMultipleMoney = false;
-                ps_DropMoney.Stop();
-                break;
-            case 1:
-                GameManager.instance.playerController.isAddFollower = false;
-                break;
-            case 2:
-                GameManager.instance.playerController.isAllS = false;
-                break;
-            case 3:
-                GameManager.instance.playerController.gagePowerFactor = 1.0f;
-                break;
-        }
+        EndEffect();
     }
 
     IEnumerator CooltimeCoroutine(DateTime pressedTime, DateTime completeTime, float delay = 0)
@@ -226,6 +210,18 @@ public class Button_Skill : MonoBehaviour
             yield return null;
         }
 
+        EndEffect();
+        button.interactable = true;
+    }
+
+    private void OnDisable()
+    {
+        // Hiding the button stops its effect coroutine, so the effect ends here too.
+        EndEffect();
+    }
+
+    void EndEffect()
+    {
         switch (skillNum)
         {
             case 0:
@@ -242,6 +238,5 @@ public class Button_Skill : MonoBehaviour
                 GameManager.instance.playerController.gagePowerFactor = 1.0f;
                 break;
         }
-        button.interactable = true;
-    }   
+    }
 }

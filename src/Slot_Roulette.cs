@@ -43,6 +43,15 @@ public class Slot_Roulette : Slot
     {
     }
 
+    protected override void Awake()
+    {
+        base.Awake();
+        // Every slot's price is set before any SetSlot, because resuming slot 2's effect refreshes
+        // slots 2 and 9.
+        needPrice = new BigInteger(strNeedPrice);
+        needMoney = needPrice;
+    }
+
     public override void SetSlot(int slotNum)
     {
         this.slotNum = slotNum;

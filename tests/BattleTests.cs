@@ -141,12 +141,38 @@ public class BattleTests
     }
 
     [Fact]
-    public void WithCrewZeroToNineHiredABattleStarts()
+    public void WithCrewZeroToNineHiredNoMoreBossesCome()
     {
-        var scene = Ready(() => { for (int i = 0; i < 10; i++) ObscuredPrefs.SetInt($"Crew{i}UpgradeLevel", 1); });
+        var scene = Ready(() =>
+        {
+            for (int i = 0; i < 10; i++) ObscuredPrefs.SetInt($"Crew{i}UpgradeLevel", 1);
+            ObscuredPrefs.SetInt("Crew10UpgradeLevel", 5);
+            ObscuredPrefs.SetInt("BattleLevel", 25);
+            ObscuredPrefs.SetInt("Stat0UpgradeLevel", 100);
+            ObscuredPrefs.SetString("Follower", "100000");
+        });
         scene.battleButton.onClick.Invoke();
         Assert.Equal(GAME_TYPE.BATTLE, scene.gameManager.gameType);
-        Assert.NotNull(scene.player.target);
+        Assert.IsNotType<Boss>(scene.player.target);
+        BeatEnemy(scene);
+        Assert.Equal(26, ObscuredPrefs.GetInt("BattleLevel", 0));
+        Assert.Equal(5, ObscuredPrefs.GetInt("Crew10UpgradeLevel", 0));
         Play.NoErrors();
+    }
+
+    [Fact]
+    public void HidingASkillEndsItsEffectAndAnAdResetLightsItAgain()
+    {
+        var scene = Ready(() => ObscuredPrefs.SetInt("StageObject2Count", 1));
+        var skills = scene.ui.arrButtonSkill;
+        skills[2].button.onClick.Invoke();
+        Host.Seconds(10.2f);
+        skills[2].button.onClick.Invoke();
+        scene.adOk.onClick.Invoke();
+        Assert.True(skills[2].objWhiteBackground.activeSelf);
+
+        skills[0].button.onClick.Invoke();
+        scene.battleButton.onClick.Invoke();
+        Assert.False(scene.player.isMultipleMoney);
     }
 }

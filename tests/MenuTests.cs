@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using NS_BigInteger;
 using TMPro;
@@ -61,6 +62,25 @@ public class MenuTests
         Assert.True(scene.ui.panel_EventReward.activeSelf);
         Assert.Equal(Parse(reward.text_RewardCount.text), BigInteger.ToInt32(scene.gameManager.follower) - 1000);
         Play.NoErrors();
+    }
+
+    [Fact]
+    public void GoldOnSwipeRunsOnceAndEndsAtItsTimeAfterARestart()
+    {
+        var scene = Play.Returning(1, () => Play.Prefs(("Money", "100000")));
+        scene.menuButtons[1].onClick.Invoke();
+        Slot(scene, 1, 2).button_Upgrade.onClick.Invoke();
+        Host.Seconds(1.3f);
+        foreach (int menu in new[] { 0, 1, 0, 1 }) scene.menuButtons[menu].onClick.Invoke();
+        Assert.Equal(1, scene.gameManager.rouletteValue_GetGoldOnSwipe);
+
+        scene = Play.Returning(1, () => Play.Prefs(("Money", "100000"), ("Roulette2CompleteTime", DateTime.Now.AddSeconds(2).ToString())));
+        Play.NoErrors();
+        Assert.Equal(1, scene.gameManager.rouletteValue_GetGoldOnSwipe);
+        Thread.Sleep(2100);
+        Host.Seconds(1.1f);
+        Assert.Equal(0, scene.gameManager.rouletteValue_GetGoldOnSwipe);
+        Assert.True(Slot(scene, 1, 2).button_Upgrade.interactable);
     }
 
     [Fact]
