@@ -64,8 +64,8 @@ public class EventReward : MonoBehaviour
         // 타이틀
         text_Title.text = value.title;        
 
-        // 코멘트
-        text_Comment.text = UIManager.instance.jsonDataLanguage[0][string.Format("ROULETTE{0}_{1}{2}", value.slotNum, isGood ? "GOOD" : "BAD", Random.Range(0, 3))].ToString();
+        // 코멘트: an event's reward has its own; a roulette draw's comes from its ROULETTE keys
+        text_Comment.text = !string.IsNullOrEmpty(value.comment) ? value.comment : UIManager.instance.jsonDataLanguage[0][string.Format("ROULETTE{0}_{1}{2}", value.slotNum, isGood ? "GOOD" : "BAD", Random.Range(0, 3))].ToString();
 
         // 리워드 타이틀 이미지
         image_Reward.sprite = arrSprite_Reward[isGood ? 0 : 1];

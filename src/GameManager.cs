@@ -899,6 +899,9 @@ public class GameManager : MonoBehaviour
     public string GetMoneyStr(BigInteger m)
     {
         string str = string.Empty;
+        // A negative amount reads as the minus sign before the positive amount's text.
+        if (m < 0)
+            return "-" + GetMoneyStr(-m);
         if(UIManager.instance.isKorean)
         {
             // The sign is not a digit, so it is dropped from the count. The Korean units step

@@ -985,7 +985,7 @@ public class UIManager : MonoBehaviour {
         // first concert.
         int concertCount = ObscuredPrefs.GetInt("ConcertCount", 0);
         if (concertCount == 0) {
-            panel_Review.SetActive(true);
+            ShowReviewPopup();
         }
         ObscuredPrefs.SetInt("ConcertCount", ++concertCount);
         for (int i = 0; i < arrSlot[0].Length; i++) {
@@ -994,6 +994,8 @@ public class UIManager : MonoBehaviour {
             ObscuredPrefs.SetInt(string.Format("Stat{0}UpgradeLevel", i), GameManager.instance.stageValue_EndConcertStartUpgradeLevel);
         }
         SetMenuSlots(0);
+        // The rap skill is the sum of the reset levels of stats 0–6 again.
+        GameManager.instance.rapSkill = GameManager.instance.stageValue_EndConcertStartUpgradeLevel * (arrSlot[0].Length - 4);
 
         //촬영 돈 복구        
         for (int i = 0; i < instance.arrSlot[1].Length; i++) {

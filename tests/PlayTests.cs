@@ -119,6 +119,10 @@ public class PlayTests
         Assert.Equal("1.2m", scene.ui.text_Money.text);
         scene.gameManager.follower = new BigInteger(1234567);
         Assert.Equal("1,234,567", scene.ui.text_Follower.text);
+        scene.gameManager.money -= 1200;
+        Assert.Equal("-1200", scene.ui.text_MoneyAdd.text);
+        scene.gameManager.money -= 15000;
+        Assert.Equal("-15.0k", scene.ui.text_MoneyAdd.text);
 
         var gm = scene.gameManager;
         string[] expected = { "9999", "10.0k", "999.9k", "1.0m", "1.0b", "1.0t", "1.0q", "1.0Q", "1.0s", "1.0S" };
@@ -134,8 +138,8 @@ public class PlayTests
         {
             CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
             var gm = Play.Returning().gameManager;
-            string[] values = { "9999", "10000", "12345", "123456", "12345678", "-12345", "100000000", "1000000000000", "10000000000000000", "100000000000000000000", "1000000000000000000000000" };
-            string[] expected = { "9999", "1만", "1.2만", "12.3만", "1234만", "-1.2만", "1억", "1조", "1경", "1해", "1자" };
+            string[] values = { "9999", "10000", "12345", "123456", "12345678", "-12345678", "-12345", "100000000", "1000000000000", "10000000000000000", "100000000000000000000", "1000000000000000000000000" };
+            string[] expected = { "9999", "1만", "1.2만", "12.3만", "1234만", "-1234만", "-1.2만", "1억", "1조", "1경", "1해", "1자" };
             Assert.Equal(expected, values.Select(v => gm.GetMoneyStr(new BigInteger(v))));
         }
         finally { CultureInfo.CurrentUICulture = culture; }

@@ -190,7 +190,9 @@ public class WorldTests
         Assert.Equal(new BigInteger(25), scene.gameManager.gold);
         Assert.Equal((new BigInteger(0), new BigInteger(0)), (scene.gameManager.follower, scene.gameManager.money));
         Assert.Equal((1, 0), (ObscuredPrefs.GetInt("ConcertCount", 0), ObscuredPrefs.GetInt("Stat0UpgradeLevel", 0)));
+        Assert.Equal((new BigInteger(0), "0"), (scene.gameManager.rapSkill, scene.ui.text_rapSkill.text));
         Assert.True(scene.ui.panel_Review.activeSelf);
+        Assert.Equal(("Enjoying the show? Leave a review!", "Review"), (scene.ui.text_ReviewTitle.text, scene.ui.text_ReviewOk.text));
         Assert.False(scene.gameManager.objEnding.activeSelf);
         Play.NoErrors();
     }
@@ -245,8 +247,10 @@ public class WorldTests
         Host.Seconds(0.6f);
         Assert.False(scene.ui.eventPopup.gameObject.activeSelf);
         Assert.True(scene.ui.panel_EventReward.activeSelf);
-        string shown = scene.ui.panel_EventReward.GetComponent<EventReward>().text_RewardCount.text;
-        Assert.Equal(int.Parse(shown.TrimStart('+')), BigInteger.ToInt32(Wealth(scene) - before));
+        var reward = scene.ui.panel_EventReward.GetComponent<EventReward>();
+        Assert.Equal(int.Parse(reward.text_RewardCount.text.TrimStart('+')), BigInteger.ToInt32(Wealth(scene) - before));
+        var em = EventManager.instance;
+        Assert.Contains(reward.text_Comment.text, em.listEventData[em.currentEventNum].listChoiceReward[0].Select(r => r.comment));
         Play.NoErrors();
     }
 
