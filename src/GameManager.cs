@@ -904,11 +904,8 @@ public class GameManager : MonoBehaviour
             return "-" + GetMoneyStr(-m);
         if(UIManager.instance.isKorean)
         {
-            // The sign is not a digit, so it is dropped from the count. The Korean units step
-            // every four digits (만 10^4, 억 10^8 …).
+            // The Korean units step every four digits (만 10^4, 억 10^8 …).
             int count = m.ToString().Length;
-            if (m < 0)
-                count--;
             string strUnit = string.Empty;
             int remain = 0;
             if (count >= 25)
@@ -952,9 +949,9 @@ public class GameManager : MonoBehaviour
                 // is 0 or when the integer part already has four digits. Example: 123456 →
                 // "12.3만", 120000 → "12만".
                 str = string.Format("{0}{1}{2}{3}"
-                    , temp.Substring(0, count - remain + (m < 0 ? 2 : 1))
-                    , (temp.ToCharArray()[count - remain + (m < 0 ? 2 : 1)] == '0' || (count - remain + (m < 0 ? 2 : 1)) == 4 ? string.Empty : ".")
-                    , temp.Substring(count - remain + (m < 0 ? 2 : 1), (temp.ToCharArray()[count - remain + (m < 0 ? 2 : 1)] == '0' || (count - remain + (m < 0 ? 2 : 1)) == 4 ? 0 : 1))
+                    , temp.Substring(0, count - remain + 1)
+                    , (temp.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? string.Empty : ".")
+                    , temp.Substring(count - remain + 1, (temp.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? 0 : 1))
                     , strUnit
                     );
             }

@@ -124,9 +124,6 @@ public class Slot_Roulette : Slot
                 break;
         }
 
-        needPrice = new BigInteger(strNeedPrice);
-        needMoney = needPrice;
-
         text_UpgradeButton.text = GameManager.instance.GetMoneyStr(needMoney);
 
         SetButton();
