@@ -472,7 +472,7 @@ public class Scene
         cashShop.arrInt_GoldToMoneyPrice = new[] { 50, 250, 750 };
         Fill(cashShop, ("arrButton_SuperRookie", 2), ("arrButton_GoldToMoney", 3), ("arrButton_BuyGold", 5));
         foreach (var b in new[] { cashShop.button_StarterPack, cashShop.arrButton_SuperRookie[0], cashShop.arrButton_SuperRookie[1], cashShop.button_VIP })
-            Child<TextMeshProUGUI>(b.transform, "Price");
+            Add<TextMeshProUGUI>(b.gameObject);
         ClickTo(cashShop.button_StarterPack, cashShop.Click_StarterPack);
         ClickTo(cashShop.arrButton_SuperRookie[0], () => cashShop.Click_SuperRookie(0));
         ClickTo(cashShop.arrButton_SuperRookie[1], () => cashShop.Click_SuperRookie(1));

@@ -198,6 +198,19 @@ public class MenuTests
     }
 
     [Fact]
+    public void APerkBoughtAfterAShopVisitIsGrantedAndPaidOnce()
+    {
+        var scene = Play.Returning(1, () => Play.Prefs(("Gold", "100")));
+        scene.menuButtons[4].onClick.Invoke();
+        Host.Frame();
+        scene.menuButtons[3].onClick.Invoke();
+        Slot(scene, 3, 0).button_Upgrade.onClick.Invoke();
+        Play.NoErrors();
+        Assert.Equal(new BigInteger(90), scene.gameManager.gold);
+        Assert.Equal(1, ObscuredPrefs.GetInt("StageObject0Count", 0));
+    }
+
+    [Fact]
     public void PerksUnlockSkillsAndRaiseTheRouletteCounts()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Gold", "1000"), ("Follower", "5000")));
@@ -287,7 +300,8 @@ public class MenuTests
         scene = Play.Returning(1, () => Play.Prefs(("StarterPack", true), ("NoAds", true)));
         Play.NoErrors();
         scene.menuButtons[4].onClick.Invoke();
-        Assert.Equal("Owned", scene.cashShop.button_StarterPack.GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal(("Owned", "No ads"), (scene.cashShop.button_StarterPack.GetComponentInChildren<TextMeshProUGUI>().text,
+            scene.cashShop.button_VIP.GetComponentInChildren<TextMeshProUGUI>().text));
     }
 
     [Fact]

@@ -150,6 +150,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            // The object it is called on is always searched; only inactive children are skipped.
+            foreach (var c in components) if (c is T own) return own;
             var all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
