@@ -606,7 +606,7 @@ public class Scene
         }
 
         Fill(u, ("objMenuBG", 5), ("arrSprite_MenuNormal", 5), ("arrSprite_MenuSelect", 5), ("arrSprite_GageFrame", 2),
-            ("arrImage_GageLevel", 4), ("arrSprite_MoveText", 3), ("arrObjMoneyBooster", 2), ("arrTextMoneyBooster", 2));
+            ("arrImage_GageLevel", 4), ("arrSprite_MoveText", 3), ("arrObjMoneyBooster", 3), ("arrTextMoneyBooster", 3));
         foreach (var off in u.objMenuBG) off.SetActive(false);
         foreach (var off in u.arrObjMoneyBooster) off.SetActive(false);
         foreach (var off in new[] { u.objAutoBooster, u.objMenuTitle }) off.SetActive(false);

@@ -1107,9 +1107,9 @@ public class GameManager : MonoBehaviour
     {
         // 팔로워
         int intPowerUnit = Mathf.RoundToInt(UIManager.instance.arrSlot[0][0].finalValue);
-        // The inner RoundToInt turns the multiplier into a whole number, so a bonus below 0.5 is
-        // lost. Example: a factor of 1.3 counts as 1 and 1.6 counts as 2.
-        int factorRap = Mathf.RoundToInt(intPowerUnit * Mathf.RoundToInt(playerController.isAddFollower ? 1f + crewSkill_Skill_1_2_Power : 0));
+        // Rounded once, like the money bonus below. Example: 10 followers with a factor of 1.3
+        // add 13.
+        int factorRap = Mathf.RoundToInt(intPowerUnit * (playerController.isAddFollower ? 1f + crewSkill_Skill_1_2_Power : 0));
         int factorCritical = Random.value < crewSkill_CriticalFollowerPercent ? crewSkill_CriticalFollowerFactor : 0;
         // With no multiple crew hired, the percent is 0 and the factor stays 1, so followers are
         // left unchanged.

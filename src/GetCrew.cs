@@ -60,13 +60,12 @@ public class GetCrew : MonoBehaviour
         text_Count.text = string.Format("{0}/{1}", count, level == 0 ? 1 : level);
 
         // 채워진 량
-        image_StackFill.fillAmount = (float)count / (float)level;
+        image_StackFill.fillAmount = (float)count / (level == 0 ? 1 : level);
 
         // 현재 강화된 상태이면
         if (level > 0)
         {
-            // With level 0 the fill above divides by zero, which is why new crews take a separate
-            // path with no bar animation.
+            // New crews take a separate path with no bar animation.
             StartCoroutine(FillamountCoroutine(num, count, level, addCount));
         }
 
@@ -115,7 +114,7 @@ public class GetCrew : MonoBehaviour
         image_StackFill.fillAmount = value2;
 
         // 만땅 되면
-        if (count >= level)
+        if (count >= level && level < ((Slot_CrewUpgrade)UIManager.instance.arrSlot[2][num]).crewData.maxLevel)
         {
             // 강화해주고
             count -= level;

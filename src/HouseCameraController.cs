@@ -56,9 +56,9 @@ public class HouseCameraController : MonoBehaviour
             initTouchPos = Input.mousePosition;
         }
 
-        // A second touch counts as mouse button 1, and it is read through GetTouch, so two touches
-        // must be present.
-        if (Input.GetMouseButtonDown(1))
+        // A second touch counts as mouse button 1, and it is read through GetTouch, so zooming
+        // starts only when two touches are present.
+        if (Input.GetMouseButtonDown(1) && Input.touchCount > 1)
         {
             isZooming = true;
             initTouchDis = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);

@@ -9,7 +9,8 @@ public class HouseSelect : MonoBehaviour
 
     private void OnMouseDown()
     {
-        // A press that starts on UI leaves touchPos at its old value.
+        // A press that starts on UI leaves touchPos out of reach, so its release is no tap.
+        touchPos = Vector3.positiveInfinity;
         if (EventSystem.current.IsPointerOverGameObject() || EventSystem.current.IsPointerOverGameObject(0) || EventSystem.current.IsPointerOverGameObject(1))
             return;
         touchPos = Input.mousePosition;

@@ -450,7 +450,7 @@ public class PlayerController : MonoBehaviour
                         {
                             level = 2;
                         }
-                        else if (f_Rand < 1f - UIManager.instance.arrSlot[0][6].finalValue)
+                        else if (f_Rand < UIManager.instance.arrSlot[0][6].finalValue)
                         {
                             level = 1;
                         }

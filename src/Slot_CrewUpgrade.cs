@@ -80,7 +80,7 @@ public class Slot_CrewUpgrade : Slot
         }
 
         // 버튼 비활성화 여부
-        button_Upgrade.interactable = cardCount >= level;
+        button_Upgrade.interactable = level < crewData.maxLevel && cardCount >= level;
 
         // 현재 강화 레벨
         if (text_Level != null)

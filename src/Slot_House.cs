@@ -45,10 +45,11 @@ public class Slot_House : Slot
     {
         houseLevel = ObscuredPrefs.GetInt("HouseLevel", 0);
 
-        // Slots past the tier's count are hidden, and the parent shrinks 260 units per hidden slot
-        // so the scroll area fits; Click_UpgradeButton resets the height to 4440 before re-running
+        // Slots past the tier's count are hidden, except the tier-advance slot at index
+        // upgradeCount below tier 4. The parent shrinks 260 units per hidden slot so the scroll
+        // area fits; Click_UpgradeButton resets the height to 4440 before re-running
         // SetSlot so the shrink does not pile up.
-        if (upgradeCount[houseLevel] <= slotNum)
+        if (upgradeCount[houseLevel] + (houseLevel < 4 ? 1 : 0) <= slotNum)
         {
             RectTransform parent = transform.parent.GetComponent<RectTransform>();
             Vector2 delta = parent.sizeDelta;

@@ -882,7 +882,7 @@ public class UIManager : MonoBehaviour {
 
     IEnumerator RouletteCooldownCoroutine(DateTime completeTime, Image image_Cooldown, int getGold ) {
         var oneSec = new WaitForSeconds(1);
-        arrObjMoneyBooster[1].SetActive(true);
+        arrObjMoneyBooster[2].SetActive(true);
         // The cooldown image shows while the countdown runs, so Slot_Roulette.SetCooltime does not
         // start it twice.
         image_Cooldown.gameObject.SetActive(true);
@@ -894,12 +894,12 @@ public class UIManager : MonoBehaviour {
         (arrSlot[1][2] as Slot_Roulette).SetButton();
         (arrSlot[1][9] as Slot_Roulette).SetButton();
         while (true) {
-            arrTextMoneyBooster[1].text = string.Format("{0:D2}:{1:D2}", completeTime.Subtract(DateTime.Now).Minutes, completeTime.Subtract(DateTime.Now).Seconds);
+            arrTextMoneyBooster[2].text = string.Format("{0:D2}:{1:D2}", completeTime.Subtract(DateTime.Now).Minutes, completeTime.Subtract(DateTime.Now).Seconds);
             // The effect lasts 60 s (Slot_Roulette.SetEffect).
             image_Cooldown.fillAmount = (float)completeTime.Subtract(DateTime.Now).TotalSeconds / 60f;
             yield return oneSec;
             if (completeTime.Subtract(DateTime.Now).TotalSeconds < 0) {
-                arrObjMoneyBooster[1].SetActive(false);
+                arrObjMoneyBooster[2].SetActive(false);
                 image_Cooldown.gameObject.SetActive(false);
 
                 GameManager.instance.rouletteValue_GetGoldOnSwipe -= getGold;

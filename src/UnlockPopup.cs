@@ -76,8 +76,8 @@ public class UnlockPopup : MonoBehaviour
             canUnlock = (NS_BigInteger.BigInteger)stagePrice[level - 1] <= GameManager.instance.follower;
 
         text_BuyButton.text = unlockType == 0 ? "구매" : "해제";
-        // Both checks must pass for either kind.
-        button_Buy.interactable = (GameManager.instance.money >= price && canUnlock);
+        // Houses also need the money; a stage needs only the followers, as it costs nothing.
+        button_Buy.interactable = ((unlockType != 0 || GameManager.instance.money >= price) && canUnlock);
     }
 
     /// <summary>

@@ -73,14 +73,17 @@ public class MenuTests
         Host.Seconds(1.3f);
         foreach (int menu in new[] { 0, 1, 0, 1 }) scene.menuButtons[menu].onClick.Invoke();
         Assert.Equal(1, scene.gameManager.rouletteValue_GetGoldOnSwipe);
+        scene.ui.StartMoneyBooster(1, 1);
+        Assert.Equal(2, scene.player.goldMoneyBoosterFactor);
 
-        scene = Play.Returning(1, () => Play.Prefs(("Money", "100000"), ("Roulette2CompleteTime", DateTime.Now.AddSeconds(2).ToString())));
+        scene = Play.Returning(1, () => Play.Prefs(("Money", "100000"), ("Roulette2CompleteTime", DateTime.Now.AddSeconds(2).ToString()), ("MoneyBooster1EndTime", DateTime.Now.AddHours(1).ToString())));
         Play.NoErrors();
         Assert.Equal(1, scene.gameManager.rouletteValue_GetGoldOnSwipe);
         Thread.Sleep(2100);
         Host.Seconds(1.1f);
         Assert.Equal(0, scene.gameManager.rouletteValue_GetGoldOnSwipe);
         Assert.True(Slot(scene, 1, 2).button_Upgrade.interactable);
+        Assert.True(scene.ui.arrObjMoneyBooster[1].activeSelf);
     }
 
     [Fact]
@@ -162,16 +165,22 @@ public class MenuTests
         Host.Seconds(2f);
         Assert.Equal((3, 0), (ObscuredPrefs.GetInt("Crew2UpgradeLevel", 0), ObscuredPrefs.GetInt("Crew2CardCount", 0)));
         Assert.Equal("LV.3", scene.ui.getCrew.text_Level.text);
+
+        Play.Prefs(("Crew2UpgradeLevel", 10), ("Crew2CardCount", 9));
+        scene.ui.getCrew.Set(2, 10, 9, 1);
+        Host.Seconds(7f);
+        Assert.Equal((10, 10), (ObscuredPrefs.GetInt("Crew2UpgradeLevel", 0), ObscuredPrefs.GetInt("Crew2CardCount", 0)));
     }
 
     [Fact]
     public void Job11_CrewUpgradeSpendsCards()
     {
-        var scene = Play.Returning(1, () => Play.Prefs(("Crew0UpgradeLevel", 2), ("Crew0CardCount", 3), ("Crew1UpgradeLevel", 2), ("Crew1CardCount", 1)));
+        var scene = Play.Returning(1, () => Play.Prefs(("Crew0UpgradeLevel", 2), ("Crew0CardCount", 3), ("Crew1UpgradeLevel", 2), ("Crew1CardCount", 1), ("Crew2UpgradeLevel", 10), ("Crew2CardCount", 10)));
         scene.menuButtons[2].onClick.Invoke();
         var slot = (Slot_CrewUpgrade)Slot(scene, 2, 0);
         Assert.Equal("3/2", slot.text_Stack.text);
         Assert.False(Slot(scene, 2, 1).button_Upgrade.interactable);
+        Assert.False(Slot(scene, 2, 2).button_Upgrade.interactable);
         slot.button_Upgrade.onClick.Invoke();
         Assert.Equal((3, 1), (ObscuredPrefs.GetInt("Crew0UpgradeLevel", 0), ObscuredPrefs.GetInt("Crew0CardCount", 0)));
         Assert.Equal("1/3", slot.text_Stack.text);

@@ -83,6 +83,11 @@ public class WorldTests
         scene.mapButton.onClick.Invoke();
         TapOnMap(scene, scene.stages[1]);
         Assert.False(scene.ui.panel_PopupUnlock.GetComponent<UnlockPopup>().button_Buy.interactable);
+
+        scene = Play.Returning(1, () => Play.Prefs(("Follower", "1000")));
+        scene.mapButton.onClick.Invoke();
+        TapOnMap(scene, scene.stages[1]);
+        Assert.True(scene.ui.panel_PopupUnlock.GetComponent<UnlockPopup>().button_Buy.interactable);
     }
 
     [Fact]
