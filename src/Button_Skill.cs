@@ -65,12 +65,12 @@ public class Button_Skill : MonoBehaviour
 
     public void AddBooster(int count)
     {
-        int cpunt = ObscuredPrefs.GetInt($"Skill{skillNum}Booster", 0);
-        cpunt += count;
+        int boosterCount = ObscuredPrefs.GetInt($"Skill{skillNum}Booster", 0);
+        boosterCount += count;
         // Booster stock is kept between 0 and 9, so a negative count can spend boosters without
         // going below zero.
-        cpunt = Mathf.Clamp(cpunt, 0, 9); // 최대 수량은 9개로
-        ObscuredPrefs.SetInt($"Skill{skillNum}Booster", cpunt);
+        boosterCount = Mathf.Clamp(boosterCount, 0, 9); // 최대 수량은 9개로
+        ObscuredPrefs.SetInt($"Skill{skillNum}Booster", boosterCount);
         SetBoosterCount();
     }
 

@@ -391,7 +391,7 @@ public class GameManager : MonoBehaviour
     }
 
     [HideInInspector]
-    public int crewSKill_RouletteBonus
+    public int crewSkill_RouletteBonus
     {
         get
         {
@@ -468,7 +468,7 @@ public class GameManager : MonoBehaviour
     private BigInteger _gold = null;
     private int _gotcha;
 
-    private readonly string[] alphabat = { "a", "b", "c", "d", "e", "f", "g", "h", "i", "j", "k", "l", "m", "n", "o", "p", "q", "r", "s", "t", "u", "v", "w", "x", "y", "z" };
+    private readonly string[] alphabet = { "a", "b", "c", "d", "e", "f", "g", "h", "i", "j", "k", "l", "m", "n", "o", "p", "q", "r", "s", "t", "u", "v", "w", "x", "y", "z" };
 
     public float maxGage = 1f;
     public float timeFactor = 1f;
@@ -870,7 +870,7 @@ public class GameManager : MonoBehaviour
         UIManager.instance.objAutoBooster.SetActive(playerController.isAuto);
     }
 
-    public BigInteger GetPibo(BigInteger num0, BigInteger num1, long count)
+    public BigInteger GetFibonacci(BigInteger num0, BigInteger num1, long count)
     {
         if (count == 0)
         {
@@ -1007,7 +1007,7 @@ public class GameManager : MonoBehaviour
         int idx = -1;
         double n = m;
         // Each division by 1000 moves one letter along: 1,500 → "1.500a", 2,500,000 → "2.500b".
-        // Above 26 steps the index leaves the alphabat array.
+        // Above 26 steps the index leaves the alphabet array.
         while (n >= 1000f)
         {
             n *= .001f;
@@ -1027,7 +1027,7 @@ public class GameManager : MonoBehaviour
             {
                 str = string.Format("{0:F3}", n);
             }
-            str += alphabat[idx];
+            str += alphabet[idx];
         }
         else
         {

@@ -35,7 +35,7 @@ public class Slot_Roulette : Slot
     {
         get
         {
-            return (maxCount * GameManager.instance.stageValue_RouletteCountFactor + GameManager.instance.crewSKill_RouletteBonus);
+            return (maxCount * GameManager.instance.stageValue_RouletteCountFactor + GameManager.instance.crewSkill_RouletteBonus);
         }
     }
 

@@ -201,14 +201,14 @@ public class UIManager : MonoBehaviour {
         SetMenuSlots(3);
       
         SetTextMoney();
-        SetTextFollwer();
+        SetTextFollower();
         SetTextGold(GameManager.instance.gold);
         SetTextRapSkill(GameManager.instance.rapSkill);
 
         StartMoneyBooster(0);
         StartMoneyBooster(1);
         StartAutoBooster(-1);
-        GameManager.instance.eventAddFollower += SetTextFollwer;
+        GameManager.instance.eventAddFollower += SetTextFollower;
 
         if(ADManager.Instance.IsNoAds()) {
             SetNoAdsTopPosition();
@@ -300,7 +300,7 @@ public class UIManager : MonoBehaviour {
         text_Money.text = GameManager.instance.GetMoneyStr(GameManager.instance.money);
     }
 
-    public void SetTextFollwer() {
+    public void SetTextFollower() {
         text_Follower.text = GetFollowerStr(GameManager.instance.follower);
         // The end-concert panel mirrors the current follower text, so both stay equal without a
         // second format.

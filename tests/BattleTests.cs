@@ -25,7 +25,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job21_BattleButtonStartsABattleAndSwipesBeatEnemiesInTurn()
+    public void BattleButtonStartsABattleAndSwipesBeatEnemiesInTurn()
     {
         var scene = Ready();
         scene.battleButton.onClick.Invoke();

@@ -12,7 +12,7 @@ public class MenuTests
     static Slot Slot(Scene scene, int menu, int i) => scene.ui.arrSlot[menu][i];
 
     [Fact]
-    public void Job08_StatUpgradeBuysALevelWithMoney()
+    public void StatUpgradeBuysALevelWithMoney()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Money", "100")));
         scene.menuButtons[0].onClick.Invoke();
@@ -47,7 +47,7 @@ public class MenuTests
     static int Parse(string shown) => int.Parse(shown.TrimStart('+'));
 
     [Fact]
-    public void Job09_RouletteDrawSpendsACountAndPaysTheRewardShown()
+    public void RouletteDrawSpendsACountAndPaysTheRewardShown()
     {
         var scene = Play.Returning(7, () => Play.Prefs(("Money", "5000"), ("Follower", "1000")));
         scene.menuButtons[1].onClick.Invoke();
@@ -131,7 +131,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job10_FirstCrewDrawIsFreeThenCostsGold()
+    public void FirstCrewDrawIsFreeThenCostsGold()
     {
         var scene = Play.Returning(3);
         scene.menuButtons[2].onClick.Invoke();
@@ -173,7 +173,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job11_CrewUpgradeSpendsCards()
+    public void CrewUpgradeSpendsCards()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Crew0UpgradeLevel", 2), ("Crew0CardCount", 3), ("Crew1UpgradeLevel", 2), ("Crew1CardCount", 1), ("Crew2UpgradeLevel", 10), ("Crew2CardCount", 10)));
         scene.menuButtons[2].onClick.Invoke();
@@ -188,7 +188,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job13_StagePerksAreBoughtWithGoldOnceFollowersAllow()
+    public void StagePerksAreBoughtWithGoldOnceFollowersAllow()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Gold", "100")));
         scene.menuButtons[3].onClick.Invoke();
@@ -235,7 +235,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job16_GoldShopSellsBoostersResetsAndGoldToMoney()
+    public void GoldShopSellsBoostersResetsAndGoldToMoney()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Gold", "500")));
         scene.menuButtons[4].onClick.Invoke();
@@ -294,7 +294,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job17_CashShopPacksGrantNothingWhileTheStoreAnswersUnpaid()
+    public void CashShopPacksGrantNothingWhileTheStoreAnswersUnpaid()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Gold", "5")));
         scene.menuButtons[4].onClick.Invoke();
@@ -314,7 +314,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job18_RestoreWithNothingBoughtRestoresNothing()
+    public void RestoreWithNothingBoughtRestoresNothing()
     {
         var scene = Play.Returning();
         scene.optionButton.onClick.Invoke();

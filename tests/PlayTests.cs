@@ -9,7 +9,7 @@ using Xunit;
 public class PlayTests
 {
     [Fact]
-    public void Job02_ReturningPlayerStartsAtOnceWithTheSave()
+    public void ReturningPlayerStartsAtOnceWithTheSave()
     {
         int promotions = CrossPromotion.queued;
         var scene = Play.Returning(1, () => Play.Prefs(("Money", "500"), ("Follower", "120"), ("Gold", "30"),
@@ -85,7 +85,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job04_AutoBoosterAttacksByItself()
+    public void AutoBoosterAttacksByItself()
     {
         var scene = Play.Returning();
         scene.ui.StartAutoBooster(5);
@@ -96,7 +96,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job05_AudienceAndCameraGrowWithFollowers()
+    public void AudienceAndCameraGrowWithFollowers()
     {
         var scene = Play.Returning();
         Assert.Equal(5f, scene.mainCamera.orthographicSize);
@@ -112,7 +112,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job06_NumberTextsUseEnglishUnits()
+    public void NumberTextsUseEnglishUnits()
     {
         var scene = Play.Returning();
         scene.gameManager.money = new BigInteger(1234567);
@@ -146,7 +146,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job07_BottomMenusOpenSwitchAndClose()
+    public void BottomMenusOpenSwitchAndClose()
     {
         var scene = Play.Returning();
         var ui = scene.ui;

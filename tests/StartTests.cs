@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void Job01_OpeningForANewSaveAdvancesOnTapsThenPlayBegins()
+    public void OpeningForANewSaveAdvancesOnTapsThenPlayBegins()
     {
         var scene = Play.Start();
         Assert.True(scene.opening.gameObject.activeSelf);
@@ -30,7 +30,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job03_SwipeFillsTheGaugeAndPaysFollowersAndMoney()
+    public void SwipeFillsTheGaugeAndPaysFollowersAndMoney()
     {
         var scene = Play.Returning();
         Play.Swipe(40);

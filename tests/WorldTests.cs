@@ -11,7 +11,7 @@ using Xunit;
 public class WorldTests
 {
     [Fact]
-    public void Job12_HiredCrewShowAndAddFollowersEveryCooltime()
+    public void HiredCrewShowAndAddFollowersEveryCooltime()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Crew0UpgradeLevel", 1), ("Crew6UpgradeLevel", 2)));
         Assert.True(scene.gameManager.arrCrewMember[0].gameObject.activeSelf && !scene.gameManager.arrCrewMember[1].gameObject.activeSelf);
@@ -47,7 +47,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job14_MapTapSwitchesStageAndUnlocksTheNext()
+    public void MapTapSwitchesStageAndUnlocksTheNext()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("StageLevel", 1), ("Follower", "20000"), ("Money", "20000")));
         scene.mapButton.onClick.Invoke();
@@ -91,7 +91,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job15_HousesToggleOnTapsAndTheMapCameraPansZoomsAndMoves()
+    public void HousesToggleOnTapsAndTheMapCameraPansZoomsAndMoves()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("HouseLevel", 1), ("House0_Slot0UpgradeLevel", 2)));
         scene.mapButton.onClick.Invoke();
@@ -130,7 +130,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job19_SkillsRunTheirEffectThenCoolDownAndOfferTheAdReset()
+    public void SkillsRunTheirEffectThenCoolDownAndOfferTheAdReset()
     {
         var scene = Play.Returning();
         var skills = scene.ui.arrButtonSkill;
@@ -163,7 +163,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job20_TappingTheFlyingMoneyOffersAnAdForMoney()
+    public void TappingTheFlyingMoneyOffersAnAdForMoney()
     {
         var scene = Play.Returning(1, null, s => s.flyMoney.cooltime = 13);
         Host.Tap(Play.ScreenOf(scene.flyMoney.transform.position));
@@ -186,7 +186,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job22_EndConcertPaysGoldAndResetsToTheStartValues()
+    public void EndConcertPaysGoldAndResetsToTheStartValues()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Follower", "25999"), ("Money", "999"), ("Stat0UpgradeLevel", 3)));
         Assert.True(scene.ui.button_EndConcert.interactable);
@@ -219,7 +219,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job23_FeedIsRebuiltFromTheSaveAndGrows()
+    public void FeedIsRebuiltFromTheSaveAndGrows()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("Hipstagram", "AddCrew0,AAA,aaa,BBB,bbb|StageUpgrade1,CCC,ccc,DDD,ddd")));
         var content = scene.hipstagram.rtContent;
@@ -242,7 +242,7 @@ public class WorldTests
     static BigInteger Wealth(Scene s) => s.gameManager.money + s.gameManager.follower + s.gameManager.gold + s.gameManager.gotcha;
 
     [Fact]
-    public void Job24_RandomEventPopupPaysThePlainChoice()
+    public void RandomEventPopupPaysThePlainChoice()
     {
         var scene = Play.Returning(2, null, s => EventManager.instance.minEventTime = EventManager.instance.maxEventTime = 1);
         Host.Seconds(1.1f);
@@ -279,7 +279,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job25_BoosterTimersResumeAfterARestartAndEndAtTheirTime()
+    public void BoosterTimersResumeAfterARestartAndEndAtTheirTime()
     {
         var scene = Play.Returning(1, () => Play.Prefs(("MoneyBooster0EndTime", DateTime.Now.AddHours(1).ToString()), ("AutoBoosterEndTime", DateTime.Now.AddSeconds(1.5).ToString())));
         Assert.True(scene.ui.arrObjMoneyBooster[0].activeSelf && scene.player.normalMoneyBoosterFactor == 2);
@@ -302,7 +302,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job26_OptionsToggleSaveAndApply()
+    public void OptionsToggleSaveAndApply()
     {
         var scene = Play.Returning();
         scene.optionButton.onClick.Invoke();
@@ -325,7 +325,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job27_KoreanSystemLanguageUsesTheKoreanTables()
+    public void KoreanSystemLanguageUsesTheKoreanTables()
     {
         var culture = CultureInfo.CurrentUICulture;
         try
@@ -347,7 +347,7 @@ public class WorldTests
     static AudioSource[] Effects() => SoundManager.instance.GetComponentsInChildren<AudioSource>().Where(a => a != SoundManager.instance.bgm && a.isPlaying).ToArray();
 
     [Fact]
-    public void Job28_SoundPlaysEffectsOnceOnlyAndRandomClips()
+    public void SoundPlaysEffectsOnceOnlyAndRandomClips()
     {
         Play.Returning();
         var sound = SoundManager.instance;
@@ -371,7 +371,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job29_TableLoaderKeepsEachRowsColumns()
+    public void TableLoaderKeepsEachRowsColumns()
     {
         Play.Returning();
         JsonManager.instance.Load("Upgrade", new[] { "Num", "BasePrice" });
@@ -382,7 +382,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job30_EffectsShakeZoomColourExpireAndPool()
+    public void EffectsShakeZoomColourExpireAndPool()
     {
         var scene = Play.Returning();
         var cam = scene.mainCamera.GetComponent<CameraController>();
@@ -419,7 +419,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job31_TextBenchmarkSpawnsLabels()
+    public void TextBenchmarkSpawnsLabels()
     {
         Play.Returning();
         var bench = new GameObject("Bench").AddComponent<TMPro.Examples.Benchmark03>();
