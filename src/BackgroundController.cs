@@ -33,7 +33,7 @@ public class BackgroundController : MonoBehaviour
         int count = 0;
 
         for (int i = 0; i < 4; i++)
-            if (GameManager.instance.follower >= (NS_BigInteger.BigInteger)arrLimit[i])
+            if (GameManager.instance.follower >= arrLimit[i])
                 count++;
 
         // Four thresholds can count up to 4, but the highest crowd is child 3, so 2500 and 10000

@@ -65,7 +65,7 @@ public class Enemy : MonoBehaviour
         GameManager.instance.backgroundController.objWin.SetActive(true);
         Debug.Log("Player Win!");
 
-        int battleLevel = (int)ObscuredPrefs.GetInt("BattleLevel", 0);
+        int battleLevel = ObscuredPrefs.GetInt("BattleLevel", 0);
         ObscuredPrefs.SetInt("BattleLevel", ++battleLevel);
 
         NextBattle();
@@ -99,23 +99,23 @@ public class Enemy : MonoBehaviour
             {
                 // Wave i pays 300 times 1.02^i, with the factor cut to two decimals first. For
                 // example, at i = 10 the factor 1.2189 becomes 121, giving 300*121/100 = 363.
-                earnedMoney += 300ul * (ulong)(Mathf.Pow(1.02f, (float)i) * 100) / 100ul;
+                earnedMoney += 300ul * (ulong)(Mathf.Pow(1.02f, i) * 100) / 100ul;
             }
 
             GameManager.instance.money += earnedMoney;
 
             // Counts the multiples of 5 passed between the two waves, at 3 gold each. From 3 to 12
             // that is 2 - 0 = 2, so 6 gold.
-            int earnedGold = ((int)(GameManager.instance.currentWave / 5) - (int)(GameManager.instance.startWave / 5)) * 3;
+            int earnedGold = (GameManager.instance.currentWave / 5 - GameManager.instance.startWave / 5) * 3;
             GameManager.instance.gold += earnedGold;
 
             int[] arrBooster = new int[4];
             // Each booster counts the multiples of its own step (9, 13, 14, 11) crossed between
             // startWave and currentWave.
-            arrBooster[0] = (int)(GameManager.instance.currentWave / 9) - (int)(GameManager.instance.startWave / 9);
-            arrBooster[1] = (int)(GameManager.instance.currentWave / 13) - (int)(GameManager.instance.startWave / 13);
-            arrBooster[2] = (int)(GameManager.instance.currentWave / 14) - (int)(GameManager.instance.startWave / 14);
-            arrBooster[3] = (int)(GameManager.instance.currentWave / 11) - (int)(GameManager.instance.startWave / 11);
+            arrBooster[0] = GameManager.instance.currentWave / 9 - GameManager.instance.startWave / 9;
+            arrBooster[1] = GameManager.instance.currentWave / 13 - GameManager.instance.startWave / 13;
+            arrBooster[2] = GameManager.instance.currentWave / 14 - GameManager.instance.startWave / 14;
+            arrBooster[3] = GameManager.instance.currentWave / 11 - GameManager.instance.startWave / 11;
 
             for (int i = 0; i < arrBooster.Length; i++)
                 UIManager.instance.arrButtonSkill[i].AddBooster(arrBooster[i]);

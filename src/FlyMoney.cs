@@ -41,7 +41,7 @@ public class FlyMoney : MonoBehaviour
 
                 // The reward is (slots 2+3+4+5 + slot 0 * 9000) * 160. For example, with all
                 // values at 1 that is (4 + 9000) * 160 = 1,440,640.
-                BigInteger count = new BigInteger((long)(((int)UIManager.instance.arrSlot[0][2].finalValue + (int)UIManager.instance.arrSlot[0][3].finalValue + (int)UIManager.instance.arrSlot[0][4].finalValue + (int)UIManager.instance.arrSlot[0][5].finalValue + (long)UIManager.instance.arrSlot[0][0].finalValue * 9000) * 160));
+                BigInteger count = new BigInteger(((int)UIManager.instance.arrSlot[0][2].finalValue + (int)UIManager.instance.arrSlot[0][3].finalValue + (int)UIManager.instance.arrSlot[0][4].finalValue + (int)UIManager.instance.arrSlot[0][5].finalValue + (long)UIManager.instance.arrSlot[0][0].finalValue * 9000) * 160);
 
                 UIManager.instance.ShowADPopup(UIManager.instance.jsonDataLanguage[0]["AD_TITLE"].ToString(), string.Format(UIManager.instance.jsonDataLanguage[0]["AD_MESSAGE_MONEY"].ToString(), GameManager.instance.GetMoneyStr(count)), AD_REWARD_TYPE.MONEY, count);
             }

@@ -672,7 +672,7 @@ public class GameManager : MonoBehaviour
         // followers at level 1 gives (200−100)/(300−100) = 0.5. Values are converted to UInt64
         // first, so counts beyond that range do not fit, and level 9 reads arrBN_NeedFollower[9],
         // so the array must hold at least ten entries.
-        AudienceManager.instance.SetAudience(audienceLevel, (float)(NS_BigInteger.BigInteger.ToUInt64(follower) - (audienceLevel > 0 ? NS_BigInteger.BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel - 1]) : 0)) / (float)(NS_BigInteger.BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel]) - (audienceLevel > 0 ? NS_BigInteger.BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel - 1]) : 0)));
+        AudienceManager.instance.SetAudience(audienceLevel, (float)(BigInteger.ToUInt64(follower) - (audienceLevel > 0 ? BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel - 1]) : 0)) / (float)(BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel]) - (audienceLevel > 0 ? BigInteger.ToUInt64(arrBN_NeedFollower[audienceLevel - 1]) : 0)));
         if(!isCameraSizeInitialized)
         {
             // The first call snaps the camera straight to its size. Later calls go through
@@ -819,7 +819,7 @@ public class GameManager : MonoBehaviour
         // The required follower count grows geometrically with the wave: A × B^maxWave. Example:
         // A=100, B=2, wave 3 gives 800. Going through ulong means very large results are limited
         // by float and ulong range.
-        BigInteger requireFollower = (BigInteger)(ulong)(followerArgA * Mathf.Pow(followerArgB, maxWave));
+        BigInteger requireFollower = (ulong)(followerArgA * Mathf.Pow(followerArgB, maxWave));
         UIManager.instance.objAutoBooster.SetActive(false);
         // Continuing a battle skips the follower requirement.
         if (isContinue || follower >= requireFollower)

@@ -91,10 +91,10 @@ public class GetCrew : MonoBehaviour
         yield return new WaitForSeconds(5.5f);
 
         float t = 0;
-        float value1 = (float)count / (float)level;
+        float value1 = (float)count / level;
         // From here on, count holds the total after the new cards are added.
         count += addCount;
-        float value2 = (float)count / (float)level;
+        float value2 = (float)count / level;
 
         // The lerp runs for about one second, at the game's frame rate.
         while (t < 1.0f)
@@ -123,7 +123,7 @@ public class GetCrew : MonoBehaviour
             level++;
 
             // 게이지 채우기
-            image_StackFill.fillAmount = (float)count / (float)level;
+            image_StackFill.fillAmount = (float)count / level;
 
             // 레벨 표시
             text_Level.text = string.Format("LV.{0}", level);

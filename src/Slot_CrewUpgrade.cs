@@ -76,7 +76,7 @@ public class Slot_CrewUpgrade : Slot
         if (level > 0)
         {
             // Skipped at level 0 to avoid dividing by zero.
-            image_StackFill.fillAmount = (float)cardCount / (float)level;
+            image_StackFill.fillAmount = (float)cardCount / level;
         }
 
         // 버튼 비활성화 여부
@@ -219,7 +219,7 @@ public class Slot_CrewUpgrade : Slot
         }
 
         // 최종 초 계산
-        int finalCooltime = (int)GameManager.instance.arrCrewMember[num].GetComponent<CrewMember>().cooltime;
+        int finalCooltime = (int)GameManager.instance.arrCrewMember[num].cooltime;
 
         // 서브 타이틀
         text = string.Format(UIManager.instance.jsonDataLanguage[0]["MENU2_SLOT0_SUBTITLE"].ToString(), finalCooltime, value) + "\n";

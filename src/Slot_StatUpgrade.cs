@@ -82,7 +82,7 @@ public class Slot_StatUpgrade : Slot
 
         // Same two-decimal rounding as the house price, but through ulong, so it holds up to a
         // larger multiplier.
-        needMoney = (BigInteger)(ulong)(Mathf.Pow(data.priceFactor, level) * 100) * data.basePrice;
+        needMoney = (ulong)(Mathf.Pow(data.priceFactor, level) * 100) * data.basePrice;
         needMoney /= new BigInteger(100);
 
         button_Upgrade.interactable = (level < data.maxLevel && GameManager.instance.money >= needMoney);

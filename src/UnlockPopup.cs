@@ -73,7 +73,7 @@ public class UnlockPopup : MonoBehaviour
             }
         }
         else
-            canUnlock = (NS_BigInteger.BigInteger)stagePrice[level - 1] <= GameManager.instance.follower;
+            canUnlock = stagePrice[level - 1] <= GameManager.instance.follower;
 
         text_BuyButton.text = unlockType == 0 ? "구매" : "해제";
         // Houses also need the money; a stage needs only the followers, as it costs nothing.
@@ -87,7 +87,7 @@ public class UnlockPopup : MonoBehaviour
     {
         if(type == 0)
         {
-            GameManager.instance.money -= (NS_BigInteger.BigInteger)housePrice[level - 1];
+            GameManager.instance.money -= housePrice[level - 1];
             UIManager.instance.SetTextMoney();
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("HouseLevel", level);
 
