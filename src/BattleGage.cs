@@ -36,7 +36,6 @@ public class BattleGage : MonoBehaviour
     public bool SetGage(NS_BigInteger.BigInteger g)
     {
         // Converts to int before adding, so only values that fit in an int reach the float gauge.
-        int g2 = NS_BigInteger.BigInteger.ToInt32(g);
-        return SetGage(g2);
+        return SetGage(NS_BigInteger.BigInteger.ToInt32(g));
     }
 }

@@ -92,7 +92,7 @@ public class Button_Option : MonoBehaviour
         objOn.SetActive(isOn);
         objOff.SetActive(!isOn);
         // Label and alignment move with the state so ON sits left and OFF sits right.
-        text.text = string.Format($"{(isOn ? "ON" : "OFF")}");
+        text.text = isOn ? "ON" : "OFF";
         text.alignment = isOn ? TextAlignmentOptions.MidlineLeft : TextAlignmentOptions.MidlineRight;
     }
 }

@@ -18,11 +18,11 @@ public class CooldownReset : MonoBehaviour
         // for each.
         if (skillNum < 4)
         {
-            text_title.text = string.Format($"스킬{skillNum + 1} 쿨다운 초기화");
+            text_title.text = $"스킬{skillNum + 1} 쿨다운 초기화";
         } 
         else
         {
-            text_title.text = string.Format($"배틀 입장 쿨다운 초기화");
+            text_title.text = "배틀 입장 쿨다운 초기화";
         }  
     }
 

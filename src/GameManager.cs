@@ -989,7 +989,7 @@ public class GameManager : MonoBehaviour
             {
                 str = string.Format("{0}.{1:D1}m", m / 1000000, (m % 1000000) / 100000);
             }
-            else if (m.ToString().Length >= 5)
+            else if (count >= 5)
             {
                 str = string.Format("{0}.{1:D1}k", m / 1000, (m % 1000) / 100);
             }

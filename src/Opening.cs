@@ -54,7 +54,7 @@ public class Opening : MonoBehaviour
                 GameManager.instance.objUI2.SetActive(true);
                 GameManager.instance.isCameraSizeInitialized = true;
                 GameManager.instance.SetStageWithFollower();
-                SoundManager.instance.PlayBGM(string.Format("sound_bgm_stage1"));
+                SoundManager.instance.PlayBGM("sound_bgm_stage1");
                 if (!ObscuredPrefs.GetBool("BGM", true))
                 {
                     SoundManager.instance.PauseBGM();

@@ -239,12 +239,12 @@ public class PlayerController : MonoBehaviour
 
             // The gradient fades in or out at 0.8 alpha per second, about 1.25 s from clear to
             // full.
-            color_Gradation.a = Mathf.Clamp01(color_Gradation.a + (0.8f) * Time.deltaTime);
+            color_Gradation.a = Mathf.Clamp01(color_Gradation.a + 0.8f * Time.deltaTime);
             UIManager.instance.image_Gradation.color = color_Gradation;
         }
         else
         {
-            color_Gradation.a = Mathf.Clamp01(color_Gradation.a - (0.8f) * Time.deltaTime);
+            color_Gradation.a = Mathf.Clamp01(color_Gradation.a - 0.8f * Time.deltaTime);
             UIManager.instance.image_Gradation.color = color_Gradation;
         }
     }
@@ -345,7 +345,7 @@ public class PlayerController : MonoBehaviour
             }
             else
             {
-                v_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition) + Vector3.forward + (Vector3)(Random.insideUnitCircle);
+                v_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition) + Vector3.forward + (Vector3)Random.insideUnitCircle;
             }
 
             Transform textObject = PoolManager.instance.ActivateObject("AddMoneyText", v_pos);
@@ -355,7 +355,7 @@ public class PlayerController : MonoBehaviour
                 TextMeshPro tmp = textObject.GetComponentInChildren<TextMeshPro>();
                 tmp.text = string.Format("+{0}", GameManager.instance.GetMoneyStr(m));
                 tmp.color = isCritical ? new Color(1f, 0.69f, 0.01f) : Color.white;
-                textObject.localScale = isCritical ? Vector3.one * 1f : Vector3.one * 0.5f;
+                textObject.localScale = isCritical ? Vector3.one : Vector3.one * 0.5f;
             }
         }
     }
@@ -563,9 +563,8 @@ public class PlayerController : MonoBehaviour
                     GameManager.instance.AddFollower(swipeLevel);
                     cameraController.Shake(0.3f);
 
-                    // 25 / 100f is float division, giving 0.25. The step must match the values set
-                    // in ResetGageWithLevelUp.
-                    checkedPercent += isRush ? 0.1f : 25 / 100f;
+                    // The step must match the values set in ResetGageWithLevelUp.
+                    checkedPercent += isRush ? 0.1f : 0.25f;
                     checkedCount++;
                     
                     if (GetGoldOnRouletteBuff())

@@ -34,7 +34,7 @@ public abstract class Slot : MonoBehaviour
     {
         data.num = slotNum;
 
-        text_Title.text = string.Format("{0}", data.title);
+        text_Title.text = data.title;
 
         // Values of 1000 and up use the money format. Below that, slots 1 and 6 show whole numbers
         // and the others one decimal place.

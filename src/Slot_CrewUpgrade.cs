@@ -57,7 +57,7 @@ public class Slot_CrewUpgrade : Slot
         crewData.num = slotNum;
 
         // 타이틀
-        text_Title.text = string.Format("{0}", crewData.title);               
+        text_Title.text = crewData.title;               
 
         
         // 최종값 계산

@@ -39,7 +39,7 @@ public class Slot_Roulette : Slot
         }
     }
 
-    private new void Start()
+    private void Start()
     {
     }
 

@@ -37,7 +37,7 @@ public class Slot_StatUpgrade : Slot
         level = ObscuredPrefs.GetInt("Stat" + slotNum + "UpgradeLevel", 0);
         data.num = slotNum;
 
-        text_Title.text = string.Format("{0}", data.title);
+        text_Title.text = data.title;
 
         finalValue = data.baseValue;
 

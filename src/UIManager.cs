@@ -343,10 +343,8 @@ public class UIManager : MonoBehaviour {
     }
 
     public string GetFollowerStr(BigInteger follower) {
-        string followerStr = string.Empty;
         // Formats with thousands separators through a 64-bit unsigned conversion.
-        followerStr = string.Format("{0:n0}", BigInteger.ToUInt64(follower));
-        return followerStr;
+        return string.Format("{0:n0}", BigInteger.ToUInt64(follower));
     }
 
     public void SetTextGold(BigInteger gold) {
@@ -509,7 +507,7 @@ public class UIManager : MonoBehaviour {
     IEnumerator ShowAndHideBottomPanelCoroutine(bool show) {
         float time = 0;
         // -1065 is the hidden position and 0 is the shown one.
-        Vector2 targetPos = new Vector3(0, show ? 0 : -1065);
+        Vector2 targetPos = new Vector2(0, show ? 0 : -1065);
         while (time < 0.5f) {
             time += Time.deltaTime;
             // This lerp eases toward the target but does not reach it within 0.5 s, so the
@@ -594,10 +592,9 @@ public class UIManager : MonoBehaviour {
 
     // hour = 0 :: 그냥 시작만    /    hour > 0 :: Material 먹었을떄 종료시간 셋팅
     public void StartMoneyBooster(int num, int hour = 0 ) {
-        DateTime endTime;
         // A missing key falls back to DateTime.MinValue, and a stored MinValue means the booster
         // was never started.
-        endTime = DateTime.Parse(ObscuredPrefs.GetString(string.Format("MoneyBooster{0}EndTime", num), DateTime.MinValue.ToString()));
+        DateTime endTime = DateTime.Parse(ObscuredPrefs.GetString(string.Format("MoneyBooster{0}EndTime", num), DateTime.MinValue.ToString()));
         // Added hours extend a running booster or start fresh from now if it has expired. For
         // example, 30 minutes left plus 2 hours gives 2 h 30 min.
         if(hour > 0) {            
@@ -649,9 +646,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void StartAutoBooster(int minute = 0) {
-        DateTime endTime;
-
-        endTime = DateTime.Parse(ObscuredPrefs.GetString(string.Format("AutoBoosterEndTime"), DateTime.MinValue.ToString()));
+        DateTime endTime = DateTime.Parse(ObscuredPrefs.GetString("AutoBoosterEndTime", DateTime.MinValue.ToString()));
         // Minutes are scaled by the stage factor. Start passes -1, which, with a positive factor,
         // adds no time and only resumes a booster that is still running.
         minute *= GameManager.instance.stageValue_AutoSwipeTimeFactor;
@@ -662,7 +657,7 @@ public class UIManager : MonoBehaviour {
             else {
                 endTime = endTime.AddMinutes(minute);
             }
-            ObscuredPrefs.SetString(string.Format("AutoBoosterEndTime"), endTime.ToString());
+            ObscuredPrefs.SetString("AutoBoosterEndTime", endTime.ToString());
         }
         if (endTime == DateTime.MinValue) return;
         if (endTime.Subtract(DateTime.Now).TotalSeconds < 0) return;
@@ -676,7 +671,7 @@ public class UIManager : MonoBehaviour {
         var oneSec = new WaitForSeconds(1);
         GameManager.instance.playerController.isAuto = true;
         while (true) {
-            DateTime endTime = DateTime.Parse(ObscuredPrefs.GetString(string.Format("AutoBoosterEndTime"), DateTime.MinValue.ToString()));
+            DateTime endTime = DateTime.Parse(ObscuredPrefs.GetString("AutoBoosterEndTime", DateTime.MinValue.ToString()));
             // Shown as minutes:seconds, unlike the money booster, so the minutes part only covers
             // up to 59.
             textAutoBooster.text = string.Format("{0:D2}:{1:D2}", endTime.Subtract(DateTime.Now).Minutes, endTime.Subtract(DateTime.Now).Seconds);
@@ -733,9 +728,7 @@ public class UIManager : MonoBehaviour {
 
     bool IsBattleCooldown() {
         DateTime completeTime = DateTime.Parse(ObscuredPrefs.GetString("BattleCooltime", DateTime.MinValue.ToString()));
-        DateTime pressedTime = DateTime.Parse(ObscuredPrefs.GetString("BattlePressedTime", DateTime.MinValue.ToString()));
-        float time = (float)completeTime.Subtract(DateTime.Now).TotalSeconds;
-        return time >= 0;
+        return completeTime.Subtract(DateTime.Now).TotalSeconds >= 0;
     }
 
     public void ResetBattleCooldown() {
