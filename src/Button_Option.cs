@@ -36,16 +36,16 @@ public class Button_Option : MonoBehaviour
     {
         // Reads the stored value, writes its negation, then updates the view from the new value,
         // so the stored flag and the button always agree.
-        bool temp = false;
+        bool wasOn = false;
         switch (eOption)
         {
             case BUTTON_OPTION.BGM:
-                temp = ObscuredPrefs.GetBool("BGM", true);
-                ObscuredPrefs.SetBool("BGM", !temp);
+                wasOn = ObscuredPrefs.GetBool("BGM", true);
+                ObscuredPrefs.SetBool("BGM", !wasOn);
 
-                // temp is the old value, so false here means music was just turned on and resumes;
+                // wasOn is the old value, so false here means music was just turned on and resumes;
                 // true means it was just turned off and pauses.
-                if (!temp)
+                if (!wasOn)
                 {
                     SoundManager.instance.ResumeBGM();
                 }
@@ -54,19 +54,19 @@ public class Button_Option : MonoBehaviour
                     SoundManager.instance.PauseBGM();
                 }
 
-                SetButton(!temp);
+                SetButton(!wasOn);
                 break;
 
             case BUTTON_OPTION.SFX:
-                temp = ObscuredPrefs.GetBool("SFX", true);
-                ObscuredPrefs.SetBool("SFX", !temp);
-                SetButton(!temp);
+                wasOn = ObscuredPrefs.GetBool("SFX", true);
+                ObscuredPrefs.SetBool("SFX", !wasOn);
+                SetButton(!wasOn);
                 break;
 
             case BUTTON_OPTION.VIBE:
-                temp = ObscuredPrefs.GetBool("VIBE", true);
-                ObscuredPrefs.SetBool("VIBE", !temp);
-                SetButton(!temp);
+                wasOn = ObscuredPrefs.GetBool("VIBE", true);
+                ObscuredPrefs.SetBool("VIBE", !wasOn);
+                SetButton(!wasOn);
                 break;
 
             case BUTTON_OPTION.CREDIT:

@@ -50,11 +50,11 @@ public class EventPopup : MonoBehaviour
         // Picks a reward by cumulative percent, e.g. percents 0.3 and 0.7 with a roll of 0.5 pick
         // the second entry.
         float percent = Random.value;
-        float temp = 0;
+        float cumulative = 0;
         for (int i = 0; i < list.Count; i++)
         {
-            temp += list[i].percent;
-            if (percent < temp)
+            cumulative += list[i].percent;
+            if (percent < cumulative)
             {
                 // An ad-backed choice pays after the video, a plain one at once.
                 if (choiceCount == 2 && isAD[num])

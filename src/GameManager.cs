@@ -510,17 +510,17 @@ public class GameManager : MonoBehaviour
         {
             // This uses the backing field. If nothing has read follower yet, _follower is still
             // null when subtracted.
-            BigInteger temp = value - _follower;
-            UIManager.instance.text_FollowerAdd.text = string.Format("{0}{1}", temp > 0 ? "+" : string.Empty, GetMoneyStr(temp));
+            BigInteger added = value - _follower;
+            UIManager.instance.text_FollowerAdd.text = string.Format("{0}{1}", added > 0 ? "+" : string.Empty, GetMoneyStr(added));
             _follower = value;
             ObscuredPrefs.SetString("Follower", _follower.ToString());
 
             // Only gains add to TotalFollower. Spending followers leaves the lifetime total
             // unchanged.
-            if (temp > 0)
+            if (added > 0)
             {
                 BigInteger totalFollower = new BigInteger(ObscuredPrefs.GetString("TotalFollower", "0"));
-                ObscuredPrefs.SetString("TotalFollower", (totalFollower + temp).ToString());
+                ObscuredPrefs.SetString("TotalFollower", (totalFollower + added).ToString());
             }
             UIManager.instance.ani_Follower.SetTrigger("Effect");
             eventAddFollower();
@@ -944,14 +944,14 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                string temp = m.ToString();
+                string digits = m.ToString();
                 // Shows the leading digits plus one decimal digit. The decimal is dropped when it
                 // is 0 or when the integer part already has four digits. Example: 123456 →
                 // "12.3만", 120000 → "12만".
                 str = string.Format("{0}{1}{2}{3}"
-                    , temp.Substring(0, count - remain + 1)
-                    , (temp.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? string.Empty : ".")
-                    , temp.Substring(count - remain + 1, (temp.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? 0 : 1))
+                    , digits.Substring(0, count - remain + 1)
+                    , (digits.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? string.Empty : ".")
+                    , digits.Substring(count - remain + 1, (digits.ToCharArray()[count - remain + 1] == '0' || (count - remain + 1) == 4 ? 0 : 1))
                     , strUnit
                     );
             }
@@ -1062,9 +1062,9 @@ public class GameManager : MonoBehaviour
         // The last member is never switched off here.
         for (int i = 0; i < arrCrewMember.Length; i++)
         {
-            int tempIdx = i - 1;
-            if(tempIdx > -1 && tempIdx < arrCrewMember.Length && arrCrewMember[tempIdx].gameObject.activeInHierarchy)
-                arrCrewMember[tempIdx].SetState(false);
+            int previousIdx = i - 1;
+            if(previousIdx > -1 && previousIdx < arrCrewMember.Length && arrCrewMember[previousIdx].gameObject.activeInHierarchy)
+                arrCrewMember[previousIdx].SetState(false);
             if (arrCrewMember[i].gameObject.activeInHierarchy)
             {
                 arrCrewMember[i].SetState(true);
@@ -1080,9 +1080,9 @@ public class GameManager : MonoBehaviour
     {
         if (!hipstagram.dicPicture.ContainsKey(pictureName))
             return;
-        string strTemp = ObscuredPrefs.GetString("Hipstagram", string.Empty);
-        StringBuilder builder = new StringBuilder(strTemp);
-        if (!string.IsNullOrEmpty(strTemp))
+        string savedPosts = ObscuredPrefs.GetString("Hipstagram", string.Empty);
+        StringBuilder builder = new StringBuilder(savedPosts);
+        if (!string.IsNullOrEmpty(savedPosts))
         {
             builder.Append('|');
         }
